@@ -112,7 +112,7 @@ public class CFieldPlayer : CPlayerBase {
         _stateMachine.CurrentState = null;
         _stateMachine.GlobalState = CGlobalPlayerState.Instance;
 
-        if (IsHuman && Team.TeamColor == ETeamColor.AAA) {
+        if (IsHuman && Team.TeamColor == CSoccerTeam.SoccerColor.A) {
             EasyJoystick.On_JoystickMove += On_JoystickMove;
             EasyJoystick.On_JoystickMoveEnd += On_JoystickMoveEnd;
         }
@@ -146,7 +146,7 @@ public class CFieldPlayer : CPlayerBase {
                 // Only the human on team AAA reads the keyboard, and only it subscribes to the
                 // joystick in Start. Other human players move with just the joystick force, which
                 // nothing sets for them.
-                if (Team.TeamColor == ETeamColor.AAA) {
+                if (Team.TeamColor == CSoccerTeam.SoccerColor.A) {
                     float x = Input.GetAxis("Horizontal");
                     float y = Input.GetAxis("Vertical");
 
@@ -566,7 +566,7 @@ public class CFieldPlayer : CPlayerBase {
         if (IsHuman) return true;
 
         foreach (CPlayerBase op in OpponentTeam.Players) {
-            if (op.Role == ERole.GK) continue;
+            if (op.Role == CPlayerRole.GoalKeeper) continue;
 
             float dist = GUtil.PointToSegmentSqrt(_t.position, _t.position + _t.forward * 10000, op.Pos());
             if (dist < CSingleton<CSoccerParam>.Instance.BulletRangeSqrt) {
@@ -833,7 +833,7 @@ public class CFieldPlayer : CPlayerBase {
         // returned.
         int sx, ex;
         
-        if (Team.TeamColor == ETeamColor.AAA) { // right
+        if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
             sx = Mathf.Clamp(ball.X, 0, CSceneSingleton<CSoccerPitch>.Instance.RegionX);
             ex = Mathf.Clamp(ball.X + 5, 0, CSceneSingleton<CSoccerPitch>.Instance.RegionX);
         } else {
@@ -854,7 +854,7 @@ public class CFieldPlayer : CPlayerBase {
                 
                 value = 0f;
                 foreach (CPlayerBase op in OpponentTeam.Players) {
-                    if (op.Role == ERole.GK) continue;
+                    if (op.Role == CPlayerRole.GoalKeeper) continue;
 
                     // Each non-keeper opponent adds its squared distance, capped at SqrtRegion(5),
                     // so the region farthest from opponents wins.
@@ -875,7 +875,7 @@ public class CFieldPlayer : CPlayerBase {
 
         int sx, ex;
         
-        if (Team.TeamColor == ETeamColor.AAA) { // right
+        if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
             // Both teams scan the same five columns around the ball, from ball.X - 2 to ball.X +
             // 2.
             sx = Mathf.Clamp(ball.X - 2, 0, CSceneSingleton<CSoccerPitch>.Instance.RegionX);
@@ -902,7 +902,7 @@ public class CFieldPlayer : CPlayerBase {
                     values[i] = 0f;
                 }
                 foreach (CPlayerBase op in OpponentTeam.Players) {
-                    if (op.Role == ERole.GK) continue;
+                    if (op.Role == CPlayerRole.GoalKeeper) continue;
 
                     // This is the openness term: the squared distance to each non-keeper opponent,
                     // capped at SqrtRegion(3) each.
@@ -938,7 +938,7 @@ public class CFieldPlayer : CPlayerBase {
         int sx, ex, sy, ey;
         int diffX = 2;
         
-        if (Team.TeamColor == ETeamColor.AAA) { // right
+        if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
             // Columns are limited to 0 through RegionX/2 inclusive. Team AAA looks from two
             // columns below its own to one above; the other team looks from one below to two
             // above.
@@ -1019,7 +1019,7 @@ public class CFieldPlayer : CPlayerBase {
         score = 0f;
         float sum = 0f;
         foreach (CPlayerBase op in OpponentTeam.Players) {
-            if (op.Role == ERole.GK) continue;
+            if (op.Role == CPlayerRole.GoalKeeper) continue;
 
             float min2 = float.MaxValue;
             for (i = 0; i < 2; i++) {
@@ -1142,7 +1142,7 @@ public class CFieldPlayer : CPlayerBase {
             // Keepers are tested only at their current position; other opponents are also tested
             // one DribbleDistance ahead along their facing. Distances are measured to the lane
             // from this player to the target, not to the target itself.
-            if (op.Role == ERole.GK) {
+            if (op.Role == CPlayerRole.GoalKeeper) {
                 unit = 1;
             }
             float min2 = float.MaxValue;
@@ -1182,7 +1182,7 @@ public class CFieldPlayer : CPlayerBase {
         
         int sx, ex, sy, ey;
 
-        if (Team.TeamColor == ETeamColor.AAA) { // right
+        if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
             // Team AAA scans four columns starting at the middle column toward higher X; the other
             // team scans the four ending at it. Every row is included.
             sx = CSceneSingleton<CSoccerPitch>.Instance.RegionX / 2;
@@ -1314,7 +1314,7 @@ public class CFieldPlayer : CPlayerBase {
         foreach(CPlayerBase player in Team.Players) {
             value = 0f;
 
-            if (player == this || player.Role == ERole.GK) {
+            if (player == this || player.Role == CPlayerRole.GoalKeeper) {
                 continue;
             }
 
@@ -1427,7 +1427,7 @@ public class CFieldPlayer : CPlayerBase {
     public bool DoAttack (CPlayerBase target) {
         if (target == null) return false;
         
-        if (target.Role == ERole.GK)  return false; // 골키퍼에게는 사격을 하지 않음
+        if (target.Role == CPlayerRole.GoalKeeper)  return false; // 골키퍼에게는 사격을 하지 않음
 
         if (CanAttack() && _Weapon.AIFireMP <= MP) {
             // Aims at where the target will be after one second at its current velocity, and fires
@@ -1446,7 +1446,7 @@ public class CFieldPlayer : CPlayerBase {
     public bool DoTackle (CPlayerBase target) {
         if (target == null) return false;
         
-        if (target.Role == ERole.GK)  return false; // 골키퍼에게는 태클을 하지 않음
+        if (target.Role == CPlayerRole.GoalKeeper)  return false; // 골키퍼에게는 태클을 하지 않음
 
         CSoccerBall ball = CSceneSingleton<CSoccerBall>.Instance;
         if (CanTackle ()) {

@@ -27,7 +27,7 @@ public class CGameLose : CTeamState
     {		
         foreach (CPlayerBase p in team.Players)
         {
-			if( p.Role == CPlayerBase.PlayerRole.goal_keeper)
+			if( p.Role == CPlayerRole.GoalKeeper)
 			{
 				CGoalKeeper gk = p as CGoalKeeper;
 				gk.SetTeamState(CKeeperLose.Instance);

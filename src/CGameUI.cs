@@ -265,7 +265,7 @@ public class CGameUI : MonoBehaviour
 				for (int i = 0; i < 2; i++)
 				{
 					// Each team is sent message id 3 through its own handler.
-					CSceneSingleton<CDispatcher>.Instance.Dispatch(base.gameObject, CSceneSingleton<CSoccerPitch>.Instance._team[i].gameObject, 3, 0f, CSceneSingleton<CSoccerPitch>.Instance._team[i].MessageHandler);
+					CSceneSingleton<CDispatcher>.Instance.Dispatch(base.gameObject, CSceneSingleton<CSoccerPitch>.Instance._team[i].gameObject, 3, 0f, CSceneSingleton<CSoccerPitch>.Instance._team[i].MessageHandler, null, null);
 				}
 				ShowTimeOver();
 				CSceneSingleton<CSoccerPitch>.Instance.GameState = CGameState.GAME_END;

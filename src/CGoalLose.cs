@@ -33,7 +33,7 @@ public class CGoalLose : CTeamState
 		}
         foreach (CPlayerBase p in team.Players)
         {
-			if( p.Role == CPlayerBase.PlayerRole.goal_keeper)
+			if( p.Role == CPlayerRole.GoalKeeper)
 			{
 				CGoalKeeper gk = p as CGoalKeeper;
 				gk.SetTeamState(CKeeperLose.Instance);

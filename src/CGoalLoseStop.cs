@@ -28,7 +28,7 @@ public class CGoalLoseStop : CTeamState
     {	
        	foreach (CPlayerBase p in team.Players)
   		{
-			if( p.Role == CPlayerBase.PlayerRole.goal_keeper)
+			if( p.Role == CPlayerRole.GoalKeeper)
 			{
 				CGoalKeeper gk = p as CGoalKeeper;
 				gk.SetTeamState(CWaitKeeper.Instance);

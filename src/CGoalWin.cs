@@ -32,7 +32,7 @@ public class CGoalWin : CTeamState
 		}
         foreach (CPlayerBase p in team.Players)
         {
-			if( p.Role == CPlayerBase.PlayerRole.goal_keeper)
+			if( p.Role == CPlayerRole.GoalKeeper)
 			{
 				CGoalKeeper gk = p as CGoalKeeper;
 				gk.SetTeamState(CKeeperWin.Instance);

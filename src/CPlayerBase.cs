@@ -1411,7 +1411,7 @@ public class CPlayerBase : CPlayerMesh
         // Unity's == null also catches destroyed objects.
         if (this == null || Team == null) return;
 
-        if (Team.TeamColor == CGlobalValue_Pksoccer.ColorType.Red)
+        if (Team.TeamColor == CSoccerTeam.SoccerColor.A)
         {
             Gizmos.color = Color.red;
         }

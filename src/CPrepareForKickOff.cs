@@ -67,7 +67,7 @@ public class CPrepareForKickOff : CTeamState
                     // same round value.
                     player.AILevel = score < 5 ? AIList.AI_Level4 : AIList.AI_Level5;
                     var stat = new CStatInfo();
-                    for (int k = 0; k < (int)StatType.StatSize; k++)
+                    for (int k = 0; k < (int)PlayerFeature.StatSize; k++)
                     {
                         // SurvivalStat is indexed by the same score, so it needs an entry for
                         // every round SurvivalNations covers.

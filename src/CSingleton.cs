@@ -17,3 +17,9 @@ public class CSingleton<T> : MonoBehaviour where T : MonoBehaviour {
   
   public static T Instance { get; protected set; }
 }
+
+/// <summary>
+/// The same persistent singleton under the name the match scripts use.
+/// </summary>
+public class CMonoSingleton<T> : CSingleton<T> where T : MonoBehaviour {
+}

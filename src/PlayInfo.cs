@@ -131,3 +131,30 @@ public class CCharacterPlayInfo
 		return info;
 	}
 }
+
+/// <summary>
+/// How far a character has cleared the arcade.
+/// </summary>
+public enum CArcadeClearType
+{
+	None,
+	Clear,
+	AllClear,
+}
+
+/// <summary>
+/// Slots of CPlayInfo.Statics: team A's five, then team B's.
+/// </summary>
+public enum ProfileStatic
+{
+	ScoreA,
+	AttackA,
+	DashA,
+	JumpA,
+	TackleA,
+	ScoreB,
+	AttackB,
+	DashB,
+	JumpB,
+	TackleB,
+}

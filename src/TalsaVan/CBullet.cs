@@ -309,7 +309,7 @@ namespace TalsaVan
                 foreach (CPlayerBase pcFieldPlayer in StunAttacker.OpponentTeam.Players)
                 {
                     // Goalkeepers are never stunned.
-                    if (pcFieldPlayer.Role == Role.GoalKeeper)
+                    if (pcFieldPlayer.Role == CPlayerRole.GoalKeeper)
                     {
                         continue;
                     }

@@ -1,0 +1,165 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+
+/// <summary>
+/// The start: builds the match scene, runs the loop, feeds the input script and prints what the
+/// screen shows whenever it changes and once a second.
+/// </summary>
+public static class Program
+{
+	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+
+	public static int Main(string[] args)
+	{
+		MatchOptions options = new MatchOptions();
+		float seconds = -1f;
+		string input = null;
+		for (int i = 0; i < args.Length; i++)
+		{
+			switch (args[i])
+			{
+				case "--mode": options.Mode = args[++i] == "survival" ? GameMode.SurvivalMode : GameMode.ArcadeMode; break;
+				case "--league": options.League = int.Parse(args[++i]); break;
+				case "--stage": options.Stage = int.Parse(args[++i]); break;
+				case "--a": options.NationA = args[++i]; break;
+				case "--b": options.NationB = args[++i]; break;
+				case "--human-a": options.HumanA = true; break;
+				case "--human-b": options.HumanB = true; break;
+				case "--time": options.MatchTime = float.Parse(args[++i], Inv); break;
+				case "--seconds": seconds = float.Parse(args[++i], Inv); break;
+				case "--seed": options.Seed = int.Parse(args[++i]); break;
+				case "--tip": options.HideButtonTip = false; break;
+				case "--input": input = args[++i]; break;
+				default:
+					Console.Error.WriteLine("usage: Start [--mode arcade|survival] [--league N] [--stage N] [--a NATION] [--b NATION] [--human-a] [--human-b] [--time SECONDS] [--seconds SECONDS] [--seed N] [--tip] [--input FILE]");
+					return 2;
+			}
+		}
+		if (seconds < 0f)
+		{
+			seconds = options.MatchTime + 20f;
+		}
+		List<string[]> script = new List<string[]>();
+		if (input != null)
+		{
+			foreach (string line in File.ReadAllLines(input))
+			{
+				string text = line.Split('#')[0].Trim();
+				if (text.Length > 0)
+				{
+					script.Add(text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+				}
+			}
+			script.Sort((a, b) => float.Parse(a[0], Inv).CompareTo(float.Parse(b[0], Inv)));
+		}
+
+		MatchScene.Build(options);
+		CGameUI ui = (CGameUI)UnityEngine.Object.FindObjectOfType(typeof(CGameUI));
+		int next = 0;
+		float now = 0f, kickOffShown = -1f, lastPrint = -1f;
+		string last = null;
+		while (now < seconds)
+		{
+			for (; next < script.Count && float.Parse(script[next][0], Inv) <= now; next++)
+			{
+				Apply(ui, script[next]);
+			}
+			Host.Step();
+			now += Host.FrameTime;
+			// The scene's kick-off effect calls HideKickOff when it has played.
+			if (ui.FxKickOff.activeSelf)
+			{
+				if (kickOffShown < 0f) kickOffShown = now;
+				else if (now - kickOffShown >= 1.5f) { ui.HideKickOff(); kickOffShown = -1f; }
+			}
+			if (Host.LoadedLevel != null)
+			{
+				Console.WriteLine("{0:F2} level {1}", now, Host.LoadedLevel);
+				return 0;
+			}
+			string screen = Screen(ui);
+			if (screen != last || now - lastPrint >= 1f - 0.001f)
+			{
+				Console.WriteLine("{0:F2} {1} {2}", now, screen, MP());
+				last = screen;
+				lastPrint = now;
+			}
+		}
+		Console.WriteLine("{0:F2} level {1}", now, Host.LoadedLevel ?? "(none)");
+		return 0;
+	}
+
+	static void Apply(CGameUI ui, string[] cmd)
+	{
+		Transform stick = ui.Joystick[ui.Joystick[0].gameObject.activeSelf ? 0 : 1];
+		EasyJoystick joystick = stick.FindChild("Player1/MoveTurn").GetComponent<EasyJoystick>();
+		switch (cmd[1])
+		{
+			case "keydown": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), cmd[2]), true); break;
+			case "keyup": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), cmd[2]), false); break;
+			case "axis": Input.SetAxis(cmd[2], float.Parse(cmd[3], Inv)); break;
+			case "joystick": joystick.Touch(new Vector2(float.Parse(cmd[2], Inv), float.Parse(cmd[3], Inv))); break;
+			case "joystickend": joystick.Release(); break;
+			case "call": typeof(CGameUI).GetMethod(cmd[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(ui, null); break;
+			case "ok": OpenDialog()?.OnClickOk(); break;
+			case "cancel": OpenDialog()?.OnClickCancel(); break;
+			default: throw new InvalidDataException("unknown input command: " + string.Join(" ", cmd));
+		}
+	}
+
+	static CDialog OpenDialog()
+	{
+		return UnityEngine.Object.FindObjectsOfType(typeof(CDialog)).Cast<CDialog>().LastOrDefault(d => d.gameObject.activeInHierarchy);
+	}
+
+	/// <summary>
+	/// One line of what is shown, MP aside (it changes every frame).
+	/// </summary>
+	static string Screen(CGameUI ui)
+	{
+		CSoccerPitch pitch = CSceneSingleton<CSoccerPitch>.Instance;
+		List<string> shown = new List<string>();
+		if (ui.FxKickOff.activeSelf) shown.Add("kickoff");
+		if (CGameUI.GoalCamera != null && CGameUI.GoalCamera.enabled) shown.Add("goal");
+		if (ui.FxTimeOver.activeSelf) shown.Add("timeover");
+		if (ui.FxSuddenDeath.activeSelf) shown.Add("suddendeath");
+		if (ui.SuddenDeathBoard.activeSelf) shown.Add("suddendeathboard");
+		if (ui.SurvivalBoard.activeSelf) shown.Add("survival[" + ChildLabel(ui.SurvivalBoard, "Label") + " balls " + ui.SurvivalBall.GetComponent<UILabel>().text + "]");
+		if (ui.RoundGirl.activeSelf)
+		{
+			string girl = "roundgirl[";
+			if (ui.RoundGirl.transform.FindChild("Label").gameObject.activeSelf) girl += ChildLabel(ui.RoundGirl, "Label") + " ";
+			if (ui.RoundGirl.transform.FindChild("BonusBallLabel").gameObject.activeSelf) girl += "bonus ";
+			girl += ChildLabel(ui.RoundGirl, "Player1/Name") + " vs " + ChildLabel(ui.RoundGirl, "Player2/Name") + "]";
+			shown.Add(girl);
+		}
+		if (ui.TutorialBox.activeSelf) shown.Add("tutorial[" + ChildLabel(ui.TutorialBox, "Label") + "]");
+		if (ui.TipObject.activeSelf) shown.Add("buttontip");
+		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(CDialog)))
+		{
+			CDialog dialog = (CDialog)o;
+			if (dialog.gameObject.activeInHierarchy) shown.Add("dialog[" + dialog.name + "]");
+		}
+		string players = string.Join(" ", pitch._team.Select(t =>
+			t.name + ":" + t.GetFSM().CurrentState + "(" + string.Join(",", t.Players.Select(p => p.name + "=" + p.GetStateName())) + ")"));
+		return string.Format("{0} {1} {2}-{3} {4} | {5} | ball={6} | {7}",
+			ui.TimeLabel.text, ui.Nation[0].text, ui.Score[0].text, ui.Score[1].text, ui.Nation[1].text,
+			string.Join(" ", shown), pitch.BallPlayer == null ? "-" : pitch.BallPlayer.name, players);
+	}
+
+	static string MP()
+	{
+		return "| MP " + string.Join(" ", CSceneSingleton<CSoccerPitch>.Instance._team.Select(t => t.Players[1].name + "=" + ((int)t.Players[1].MP).ToString(Inv)));
+	}
+
+	static string ChildLabel(GameObject go, string child)
+	{
+		Transform t = go.transform.FindChild(child);
+		return t == null ? "" : t.GetComponent<UILabel>().text;
+	}
+}

@@ -1,0 +1,5 @@
+public enum CGameState
+{
+	GAME_PLAYING,
+	GAME_END,
+}

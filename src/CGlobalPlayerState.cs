@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// Runs beside every field player state; the game result needs nothing beyond the win or lose
+/// state that the team has already set.
+/// </summary>
+public class CGlobalPlayerState : CState<CFieldPlayer>
+{
+    #region Variables
+    private static CGlobalPlayerState _instance;
+    #endregion
+
+    #region Properties
+	static public CGlobalPlayerState Instance
+	{
+		get {
+            if (_instance == null)
+            {
+                _instance = new CGlobalPlayerState();
+            }
+			return _instance;
+		}
+	}
+    #endregion
+
+    #region Functions
+    public override bool OnMessage(CFieldPlayer player, CTelegram telegram)
+    {
+        return telegram.Msg == (int)STATE_EVENT_MSG_TYPE.EVENT_MSG_GAME_RESULT;
+    }
+    #endregion
+}

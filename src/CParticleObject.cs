@@ -1,0 +1,40 @@
+using UnityEngine;
+
+/// <summary>
+/// A pooled effect: spawned from its prefab's pool, played, and handed back to the pool after its
+/// duration.
+/// </summary>
+public class CParticleObject : MonoBehaviour
+{
+	// Seconds an effect shows before ReserveRecycle hands it back.
+	public float Duration = 1f;
+
+	public void Play()
+	{
+		gameObject.SetActive(true);
+	}
+
+	/// <summary>
+	/// Ends the effect now: it goes back to its pool at once.
+	/// </summary>
+	public void Stop()
+	{
+		CancelInvoke("recycle");
+		recycle();
+	}
+
+	public void ReserveRecycle()
+	{
+		ReserveRecycle(Duration);
+	}
+
+	public void ReserveRecycle(float delay)
+	{
+		Invoke("recycle", delay);
+	}
+
+	void recycle()
+	{
+		this.Recycle<CParticleObject>();
+	}
+}

@@ -1,0 +1,56 @@
+// Part of the Unity engine stand-in: rendering, sound and animation pieces that draw or play nothing here, some recording what they were asked.
+using System;
+
+namespace UnityEngine
+{
+	/// <summary>Records the last state played and the last trigger set.</summary>
+	public class Animator : Behaviour
+	{
+		public string State { get; private set; }
+		public string Trigger { get; private set; }
+
+		public void Play(string stateName) { State = stateName; }
+		public void Play(string stateName, int layer, float normalizedTime) { State = stateName; }
+		public void SetTrigger(string name) { Trigger = name; }
+		public void SetFloat(string name, float value) { }
+		public void SetBool(string name, bool value) { }
+	}
+
+	public class AudioClip : Object { }
+
+	public class Texture : Object { }
+
+	public class Material : Object
+	{
+		public Texture mainTexture;
+	}
+
+	public class Renderer : Component
+	{
+		Material _material;
+		public Material material { get { return _material ?? (_material = new Material()); } set { _material = value; } }
+	}
+
+	public class SkinnedMeshRenderer : Renderer { }
+
+	public class Camera : Behaviour { }
+
+	public class ParticleSystem : Component
+	{
+		public float startSize = 1f;
+		public void Clear() { }
+	}
+
+	public class LineRenderer : Renderer
+	{
+		public void SetPosition(int index, Vector3 position) { }
+	}
+
+	public static class Gizmos
+	{
+		public static Color color;
+		public static void DrawWireCube(Vector3 center, Vector3 size) { }
+	}
+
+	public sealed class HideInInspector : Attribute { }
+}
