@@ -37,6 +37,9 @@ public class CDribble : CState<CFieldPlayer>
             return;
         }
 
+        // Staying in one region for DribbleMaxStep steps (sooner at a higher AILevel) counts as
+        // stuck: the player then shoots from farther out or steps away.
+        bool stuck = Time.time - player.DribbleStayTime > player.DribbleMaxStep * player.DribbleStepTime / player.AILevel;
         Vector3 target;
         // In the air the shot goes at once; ShootAuto picks the jump power itself.
         if (player.IsJumping())
@@ -45,7 +48,7 @@ public class CDribble : CState<CFieldPlayer>
             player.ShootAuto(target - player.Pos(), 1f);
             return;
         }
-        if (player.CanShoot())
+        if (player.CanShoot() && (player.InBestShootingArea() || stuck))
         {
             if (player.CanJump() && player.InBestShootingArea())
             {
@@ -63,10 +66,8 @@ public class CDribble : CState<CFieldPlayer>
             return;
         }
 
-        // A step is taken on entering a new region. Staying in one region for DribbleMaxStep
-        // steps (quicker at a higher AILevel) forces a step away, or a shot when in range.
         CRegion region = CSceneSingleton<CSoccerPitch>.Instance.FindRegion(player.Pos());
-        bool stuck = Time.time - player.DribbleStayTime > player.DribbleMaxStep * player.DribbleStepTime / player.AILevel;
+        // A step is taken on entering a new region.
         if (region == player.OldRegion && !stuck)
         {
             return;

@@ -131,8 +131,8 @@ public class CGoalKeeper : CPlayerBase {
         }
         if (!met) return 0;
 
-        // p is where the ball crosses the goal line.
-        if (Mathf.Abs(p.z - Team.HomeGoal.z) > CSoccerPitch.GoalWidth * 0.5f || p.y > CSoccerPitch.GoalHeight) return 0;
+        // p is where the ball crosses the goal line; a ball touching the mouth counts.
+        if (Mathf.Abs(p.z - Team.HomeGoal.z) > CSoccerPitch.GoalWidth * 0.5f + radius || p.y > CSoccerPitch.GoalHeight + radius) return 0;
 
         CSoccerParam param = CSingleton<CSoccerParam>.Instance;
         Vector3 diff = contactPos - Pos();

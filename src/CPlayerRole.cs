@@ -1,8 +1,8 @@
 /// <summary>
-/// A player's place in the team: the keeper, or the field player who attacks.
+/// A player's place in the team: the field player who attacks (the default), or the keeper.
 /// </summary>
 public enum CPlayerRole
 {
-	GoalKeeper,
 	attacker,
+	GoalKeeper,
 }

@@ -10,7 +10,7 @@ public class CSoccerPitch : CSceneSingleton<CSoccerPitch> {
 	/// <summary>
 	/// The goal mouth; the goal boxes of the ball are this wide (z) and high.
 	/// </summary>
-	public static float GoalWidth = 8f;
+	public static float GoalWidth = 10f;
 	public static float GoalHeight = 3f;
 
 	public int RegionX = 12;

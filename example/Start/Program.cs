@@ -42,7 +42,7 @@ public static class Program
 		}
 		if (seconds < 0f)
 		{
-			seconds = options.MatchTime + 20f;
+			seconds = options.MatchTime + 60f;
 		}
 		List<string[]> script = new List<string[]>();
 		if (input != null)

@@ -1,0 +1,185 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The field player's states: the computer's dribble and shot, the human's input and the hand-back
+/// from CAttack after a volley.
+/// </summary>
+public class FieldPlayerTests
+{
+	static CSoccerPitch Pitch { get { return CSceneSingleton<CSoccerPitch>.Instance; } }
+	static CSoccerBall Ball { get { return CSceneSingleton<CSoccerBall>.Instance; } }
+
+	static CFieldPlayer Field(int team)
+	{
+		return (CFieldPlayer)Pitch._team[team].Players[1];
+	}
+
+	/// <summary>
+	/// Builds the match and runs it to the kick-off.
+	/// </summary>
+	static void StartMatch(bool humanA)
+	{
+		MatchScene.Build(new MatchOptions { HumanA = humanA });
+		for (int i = 0; i < 600 && !Pitch.GameOn; i++)
+		{
+			Host.Step();
+		}
+		Assert.True(Pitch.GameOn);
+	}
+
+	/// <summary>
+	/// Lays the ball before the player and runs until the pitch has given it to the player.
+	/// </summary>
+	static void GiveBall(CFieldPlayer player)
+	{
+		Pitch.BallPlayer = null;
+		Ball.rigidbody.velocity = Vector3.zero;
+		Ball.transform.position = player.Pos() + player.transform.forward;
+		for (int i = 0; i < 50 && Pitch.BallPlayer != player; i++)
+		{
+			Host.Step();
+		}
+		Assert.Same(player, Pitch.BallPlayer);
+	}
+
+	static void Press(KeyCode key)
+	{
+		Input.SetKey(key, true);
+		Host.Step();
+		Input.SetKey(key, false);
+		Host.Step();
+	}
+
+	[Fact]
+	public void ComputerDribblesTowardTheGoalAndShoots()
+	{
+		StartMatch(false);
+		CFieldPlayer b = Field(1);
+		Field(0).transform.position = new Vector3(20, 0, 12);
+		b.transform.position = new Vector3(14, 0, 0);
+		b.transform.rotation = Quaternion.LookRotation(new Vector3(-1, 0, 0));
+		GiveBall(b);
+		Assert.Equal("CDribble", b.GetStateName());
+
+		// From x = 14 team A's goal (x = -24) is out of shooting range, so the player dribbles first.
+		float shotX = float.NaN;
+		Host.Run(6f, () => {
+			if (float.IsNaN(shotX) && Pitch.BallPlayer == null && Ball.rigidbody.velocity.x < -5f)
+				shotX = b.Pos().x;
+		});
+		Assert.True(shotX < 12f, "shot from " + shotX);
+	}
+
+	[Fact]
+	public void HumanMovesWithTheAxis()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		float x = a.Pos().x;
+		Input.SetAxis("Horizontal", 1f);
+		Host.Run(1f);
+
+		Assert.Equal("CHumanControl", a.GetStateName());
+		Assert.True(a.Pos().x > x + 2f);
+	}
+
+	[Fact]
+	public void HumanShootsOnReleasingZ()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		Field(1).gameObject.SetActive(false);
+		GiveBall(a);
+		Input.SetKey(KeyCode.Z, true);
+		Host.Run(0.5f);
+		Input.SetKey(KeyCode.Z, false);
+		Host.Run(0.5f);
+
+		Assert.Null(Pitch.BallPlayer);
+		Assert.True(Vector3.Dot(Ball.rigidbody.velocity, a.transform.forward) > 5f);
+	}
+
+	[Fact]
+	public void HumanFiresOnReleasingZWithoutTheBall()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		GiveBall(Field(1));
+		a.MP = 100f;
+		Input.SetKey(KeyCode.Z, true);
+		Host.Run(0.3f);
+		Input.SetKey(KeyCode.Z, false);
+		bool fired = false;
+		Host.Run(0.5f, () => fired |= a.IsFiring());
+
+		Assert.True(fired);
+		Assert.True(a.MP < 100f);
+	}
+
+	[Fact]
+	public void HumanTacklesWithXWhenTheOpponentHasTheBall()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		GiveBall(Field(1));
+		Press(KeyCode.X);
+
+		Assert.True(a.IsTackle());
+	}
+
+	[Fact]
+	public void HumanDashesWithXOtherwise()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		Field(1).gameObject.SetActive(false);
+		a.MP = 100f;
+		Press(KeyCode.X);
+
+		Assert.False(a.IsTackle());
+		Assert.True(a.MP < 100f - a.DashMP + 5f);
+	}
+
+	[Fact]
+	public void HumanJumpsWithC()
+	{
+		StartMatch(true);
+		CFieldPlayer a = Field(0);
+		a.MP = 100f;
+		Press(KeyCode.C);
+		float top = 0f;
+		Host.Run(1f, () => top = Mathf.Max(top, a.Pos().y));
+
+		Assert.True(top > 0.3f);
+	}
+
+	[Fact]
+	public void AttackHandsBackToProtectGoalWhenTheVolleyEnds()
+	{
+		StartMatch(false);
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		// Far from team A's goal, so the holder dribbles through the volley instead of shooting.
+		a.transform.position = new Vector3(-15, 0, 10);
+		b.transform.position = new Vector3(20, 0, 0);
+		GiveBall(b);
+		Assert.Equal("CProtectGoal", a.GetStateName());
+
+		b.rigidbody.velocity = Vector3.zero;
+		a.transform.position = b.Pos() + new Vector3(-6, 0, 0);
+		a.transform.rotation = Quaternion.LookRotation(new Vector3(1, 0, 0));
+		a.MP = 100f;
+		a.ProtectTarget = b;
+		a.SetTeamState(CAttack.Instance);
+		Assert.Equal("CAttack", a.GetStateName());
+		Assert.True(a.IsFiring());
+
+		for (int i = 0; i < 500 && a.IsFiring(); i++)
+		{
+			Host.Step();
+		}
+		Assert.False(a.IsFiring());
+		Assert.Equal("CProtectGoal", a.GetStateName());
+	}
+}
