@@ -1,0 +1,79 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The keeper: answering shots, catching and putting the ball back in play.
+/// </summary>
+public class KeeperTests
+{
+	static CSoccerPitch StartMatch(MatchOptions options)
+	{
+		MatchScene.Build(options);
+		CSoccerPitch pitch = CSceneSingleton<CSoccerPitch>.Instance;
+		for (int i = 0; i < 1000 && !pitch.GameOn; i++)
+		{
+			Host.Step();
+		}
+		Assert.True(pitch.GameOn);
+		return pitch;
+	}
+
+	[Fact]
+	public void ShotAtTheGoalIsAnsweredAndCaught()
+	{
+		CSoccerPitch pitch = StartMatch(new MatchOptions { HumanA = true });
+		CFieldPlayer shooter = (CFieldPlayer)pitch._team[0].Players[1];
+		CGoalKeeper keeper = (CGoalKeeper)pitch._team[1].Players[0];
+		pitch._team[1].Players[1].transform.position = new Vector3(15, 0, -12);
+		shooter.transform.position = new Vector3(8, 0, 0);
+		shooter.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		pitch.BallPlayer = shooter;
+
+		shooter.ShootAuto(Vector3.right, 0f);
+		HashSet<string> states = new HashSet<string>();
+		bool held = false;
+		Host.Run(1f, () => { states.Add(keeper.GetStateName()); held |= keeper.HasBall(); });
+
+		Assert.True(states.Contains("CCatchBallMove") || states.Contains("CCatchBallJump"));
+		Assert.True(held);
+		Assert.Equal(0, pitch._team[0].Score);
+	}
+
+	[Fact]
+	public void ShotWideOfTheGoalIsNotAnswered()
+	{
+		CSoccerPitch pitch = StartMatch(new MatchOptions());
+		CGoalKeeper keeper = (CGoalKeeper)pitch._team[1].Players[0];
+
+		float sec;
+		Vector3 pos;
+		Assert.Equal(0, keeper.NeedCatchBall(new Vector3(8, 0.3f, 0), new Vector3(30, 3, 15), out sec, out pos));
+	}
+
+	[Fact]
+	public void KeeperHoldingTheBallPassesToItsFieldPlayer()
+	{
+		CSoccerPitch pitch = StartMatch(new MatchOptions { HumanA = true });
+		CGoalKeeper keeper = (CGoalKeeper)pitch._team[0].Players[0];
+		CPlayerBase receiver = pitch._team[0].Players[1];
+		pitch._team[1].Players[1].gameObject.SetActive(false);
+		receiver.transform.position = new Vector3(-11, 0, 0);
+		pitch.BallPlayer = keeper;
+		Assert.Equal("CPutBallBackInPlay", keeper.GetStateName());
+
+		Vector3 pass = Vector3.zero;
+		CPlayerBase next = null;
+		Host.Run(5f, () =>
+		{
+			Rigidbody ball = CSceneSingleton<CSoccerBall>.Instance.rigidbody;
+			if (pass == Vector3.zero && pitch.BallPlayer == null) pass = ball.velocity;
+			if (next == null && pitch.BallPlayer != null && pitch.BallPlayer != keeper) next = pitch.BallPlayer;
+		});
+
+		Vector3 toReceiver = receiver.Pos() - keeper.Pos();
+		Assert.True(Vector3.Angle(new Vector3(pass.x, 0, pass.z), new Vector3(toReceiver.x, 0, toReceiver.z)) < 10f);
+		Assert.Same(receiver, next);
+		Assert.NotEqual("CPutBallBackInPlay", keeper.GetStateName());
+	}
+}
