@@ -1,8 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// Plays the game's sound clips. Clips the scene lacks are null and skipped; the clips of this
-/// build are silent, so a played clip leaves nothing to hear.
+/// Plays the game's sound clips; a sound the scene lacks comes as a null clip.
 /// </summary>
 public class CAudioMgr : CSingleton<CAudioMgr>
 {
@@ -16,11 +15,10 @@ public class CAudioMgr : CSingleton<CAudioMgr>
 		PlaySound(clip, key, false, false);
 	}
 
+	/// <summary>
+	/// The engine stand-in has no audio output, so no clip, null or not, makes a sound.
+	/// </summary>
 	public void PlaySound(AudioClip clip, string key, bool loop, bool stopOthers)
 	{
-		if (clip == null)
-		{
-			return;
-		}
 	}
 }

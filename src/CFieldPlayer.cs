@@ -1405,6 +1405,7 @@ public class CFieldPlayer : CPlayerBase {
     public override void SetStunOn(GameObject bulletObject)
     {
         base.SetStunOn(bulletObject);
+        if (!IsStun()) return;
 
         // Stun is an individual state, so it overrides the team state until SetStunOff clears it.
         // Any charge in progress is dropped.

@@ -6,10 +6,14 @@ using UnityEngine;
 /// </summary>
 public class COptionPanel : CDialog
 {
-	public void SetLabelKey(string okKey, string cancelKey)
+	/// <summary>
+	/// The first key labels the cancel button and the second the OK button: the pause dialog
+	/// passes ("Exit", "Resume") and resumes on OK.
+	/// </summary>
+	public void SetLabelKey(string cancelKey, string okKey)
 	{
-		setLabel("ButtonOk/Label", okKey);
 		setLabel("ButtonCancel/Label", cancelKey);
+		setLabel("ButtonOk/Label", okKey);
 	}
 
 	void setLabel(string child, string key)
@@ -22,8 +26,18 @@ public class COptionPanel : CDialog
 	}
 
 	/// <summary>
-	/// The "ButtonSize" slider, when the panel has one, gives the button size.
+	/// The "ButtonSize" slider, when the panel has one, shows the saved button size when the panel
+	/// opens and gives it back on Save.
 	/// </summary>
+	void OnEnable()
+	{
+		Transform t = transform.FindChild("ButtonSize");
+		if (t != null)
+		{
+			t.GetComponent<UISlider>().value = CMonoSingleton<CPlayerSetting>.Instance.UserData.ButtonSize;
+		}
+	}
+
 	public void Save()
 	{
 		Transform t = transform.FindChild("ButtonSize");

@@ -27,7 +27,6 @@ public class CProtectGoal : CState<CFieldPlayer>
     public override void Enter(CFieldPlayer player)
     {
         player.ProtectTarget = CSceneSingleton<CSoccerPitch>.Instance.BallPlayer;
-        player.StartInterpose(CSingleton<CSoccerParam>.Instance.InterposeDist, false);
     }
 
     public override void Execute(CFieldPlayer player)
@@ -36,6 +35,18 @@ public class CProtectGoal : CState<CFieldPlayer>
         {
             player.ProtectTarget = CSceneSingleton<CSoccerPitch>.Instance.BallPlayer;
         }
+        // A keeper holding the ball is given room: the player falls back to a safe region until the
+        // ball is played, then interposes again.
+        if (player.ProtectTarget != null && player.ProtectTarget.Role == CPlayerRole.GoalKeeper && player.ProtectTarget.HasBall())
+        {
+            CRegion retreat = player.Steering.On(CSteering.BehaviorType.arrive) ? null : player.FindRetreatRegion();
+            if (retreat != null)
+            {
+                player.StartArrive(retreat.Center);
+            }
+            return;
+        }
+        player.StartInterpose(CSingleton<CSoccerParam>.Instance.InterposeDist, false);
         Vector3 ball = CSceneSingleton<CSoccerBall>.Instance.Pos();
         player.Steering.TargetA = ball;
         player.Steering.TargetB = player.Team.HomeGoal;

@@ -111,7 +111,8 @@ public class CSoccerPitch : CSceneSingleton<CSoccerPitch> {
 
 	/// <summary>
 	/// Goals first, then possession: a free ball goes to the nearest player who can have it, a
-	/// held one to the nearest tackling opponent who reaches it.
+	/// held one to the nearest tackling opponent who reaches it, unless the holder is tackling too
+	/// (two tackles would otherwise trade the ball every step).
 	/// </summary>
 	private void FixedUpdate() {
 		if(!_matchStarted) startMatch();
@@ -137,7 +138,7 @@ public class CSoccerPitch : CSceneSingleton<CSoccerPitch> {
 		CPlayerBase best = null;
 		float bestDist = float.MaxValue;
 		foreach(CPlayerBase p in Players) {
-			if(_ballPlayer != null && (p.Team == _ballPlayer.Team || !p.IsTackle())) continue;
+			if(_ballPlayer != null && (p.Team == _ballPlayer.Team || !p.IsTackle() || _ballPlayer.IsTackle())) continue;
 			if(!p.CanHaveBall()) continue;
 
 			float dist = (p.Pos() - ball.Pos()).sqrMagnitude;

@@ -148,6 +148,9 @@ public static class MatchScene
 
 		ui.OptionPanel = Hidden(Make("OptionPanel", u));
 		ui.OptionPanel.AddComponent<COptionPanel>();
+		Label("Label", Make("ButtonOk", ui.OptionPanel));
+		Label("Label", Make("ButtonCancel", ui.OptionPanel));
+		Make("ButtonSize", ui.OptionPanel).AddComponent<UISlider>();
 		ui.ResultPanel = Hidden(Make("ResultPanel", u));
 		ui.ResultPanel.AddComponent<CDialog>();
 		ui.FxKickOff = Hidden(Make("FxKickOff", u));

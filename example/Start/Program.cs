@@ -85,7 +85,7 @@ public static class Program
 			string screen = Screen(ui);
 			if (screen != last || now - lastPrint >= 1f - 0.001f)
 			{
-				Console.WriteLine("{0:F2} {1} {2}", now, screen, MP());
+				Console.WriteLine("{0:F2} {1} {2}", now, screen, MP(ui));
 				last = screen;
 				lastPrint = now;
 			}
@@ -96,8 +96,7 @@ public static class Program
 
 	static void Apply(CGameUI ui, string[] cmd)
 	{
-		Transform stick = ui.Joystick[ui.Joystick[0].gameObject.activeSelf ? 0 : 1];
-		EasyJoystick joystick = stick.FindChild("Player1/MoveTurn").GetComponent<EasyJoystick>();
+		EasyJoystick joystick = Stick(ui).FindChild("Player1/MoveTurn").GetComponent<EasyJoystick>();
 		switch (cmd[1])
 		{
 			case "keydown": Input.SetKey((KeyCode)Enum.Parse(typeof(KeyCode), cmd[2]), true); break;
@@ -126,6 +125,7 @@ public static class Program
 		List<string> shown = new List<string>();
 		if (ui.FxKickOff.activeSelf) shown.Add("kickoff");
 		if (CGameUI.GoalCamera != null && CGameUI.GoalCamera.enabled) shown.Add("goal");
+		if (CGameUI.JumpCamera != null && CGameUI.JumpCamera.enabled) shown.Add("jumpcam");
 		if (ui.FxTimeOver.activeSelf) shown.Add("timeover");
 		if (ui.FxSuddenDeath.activeSelf) shown.Add("suddendeath");
 		if (ui.SuddenDeathBoard.activeSelf) shown.Add("suddendeathboard");
@@ -143,8 +143,11 @@ public static class Program
 		foreach (UnityEngine.Object o in UnityEngine.Object.FindObjectsOfType(typeof(CDialog)))
 		{
 			CDialog dialog = (CDialog)o;
-			if (dialog.gameObject.activeInHierarchy) shown.Add("dialog[" + dialog.name + "]");
+			string keys = ChildLabel(dialog.gameObject, "ButtonOk/Label") + "/" + ChildLabel(dialog.gameObject, "ButtonCancel/Label");
+			if (dialog.gameObject.activeInHierarchy) shown.Add("dialog[" + dialog.name + (keys != "/" ? " " + keys : "") + "]");
 		}
+		string buttons = string.Join("/", Enumerable.Range(1, 3).Select(j => ChildLabel(Stick(ui).gameObject, "Player1/Button" + j + "/Label")));
+		if (buttons != "//") shown.Add("buttons[" + buttons + "]");
 		string players = string.Join(" ", pitch._team.Select(t =>
 			t.name + ":" + t.GetFSM().CurrentState + "(" + string.Join(",", t.Players.Select(p => p.name + "=" + p.GetStateName())) + ")"));
 		return string.Format("{0} {1} {2}-{3} {4} | {5} | ball={6} | {7}",
@@ -152,9 +155,22 @@ public static class Program
 			string.Join(" ", shown), pitch.BallPlayer == null ? "-" : pitch.BallPlayer.name, players);
 	}
 
-	static string MP()
+	/// <summary>
+	/// MP, and for a human player A the fills of its three buttons and the lit cells of the
+	/// tackle/dash, fire and jump gauges.
+	/// </summary>
+	static string MP(CGameUI ui)
 	{
-		return "| MP " + string.Join(" ", CSceneSingleton<CSoccerPitch>.Instance._team.Select(t => t.Players[1].name + "=" + ((int)t.Players[1].MP).ToString(Inv)));
+		string mp = "| MP " + string.Join(" ", CSceneSingleton<CSoccerPitch>.Instance._team.Select(t => t.Players[1].name + "=" + ((int)t.Players[1].MP).ToString(Inv)));
+		if (!ui.playerA.IsHuman) return mp;
+		string fills = string.Join("/", Enumerable.Range(1, 3).Select(j => Stick(ui).FindChild("Player1/Button" + j).GetComponent<UISprite>().fillAmount.ToString("F2", Inv)));
+		string gauges = string.Join("/", new[] { ui.TackleGuage, ui.FireGuage, ui.JumpGuage }.Select(g => g.Count(c => c.activeSelf)));
+		return mp + " fill " + fills + " gauge " + gauges;
+	}
+
+	static Transform Stick(CGameUI ui)
+	{
+		return ui.Joystick[ui.Joystick[0].gameObject.activeSelf ? 0 : 1];
 	}
 
 	static string ChildLabel(GameObject go, string child)

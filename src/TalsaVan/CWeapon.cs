@@ -64,6 +64,7 @@ namespace TalsaVan
             CBullet bullet = Bullet.Spawn(pos);
             Transform t = bullet.transform;
 
+            // Faces the flight at once: a knockback on the first step follows the bullet's forward.
             t.rotation = GUtil.FollowVelociy(pos, dir);
             bullet.gameObject.tag = tag;
             foreach (Transform child in t)

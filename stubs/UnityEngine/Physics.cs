@@ -25,10 +25,10 @@ namespace UnityEngine
 				v *= Mathf.Max(0f, 1f - body.drag * dt);
 				Transform t = body.transform;
 				Vector3 pos = t.position + v * dt;
-				// The ground: the body's collider (or its pivot when it has none) stays above y = 0.
+				// The ground: a falling body's collider (or its pivot when it has none) stays above y = 0.
 				Collider c = body.GetComponent<Collider>();
 				float bottom = (c != null ? c.bounds.min.y - t.position.y : 0f) + pos.y;
-				if (bottom < 0f)
+				if (body.useGravity && bottom < 0f)
 				{
 					pos.y -= bottom;
 					if (v.y < 0f) v.y = 0f;

@@ -1,0 +1,139 @@
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The match as the start builds it: played to the result dialog, goals and the next kick-off, the
+/// end of time, and the possession rule the play rests on.
+/// </summary>
+public class MatchTests
+{
+	static CSoccerPitch Pitch { get { return CSceneSingleton<CSoccerPitch>.Instance; } }
+	static CSoccerBall Ball { get { return CSceneSingleton<CSoccerBall>.Instance; } }
+
+	static CFieldPlayer Field(int team)
+	{
+		return (CFieldPlayer)Pitch._team[team].Players[1];
+	}
+
+	static string TeamState(int team)
+	{
+		return Pitch._team[team].GetFSM().CurrentState.ToString();
+	}
+
+	/// <summary>
+	/// Steps until the condition holds, at most the given seconds.
+	/// </summary>
+	static void RunUntil(System.Func<bool> done, float seconds)
+	{
+		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++)
+		{
+			Host.Step();
+		}
+		Assert.True(done());
+	}
+
+	static void StartMatch(float matchTime = 60f)
+	{
+		MatchScene.Build(new MatchOptions { MatchTime = matchTime, Seed = 1 });
+		RunUntil(() => Pitch.GameOn, 12f);
+	}
+
+	[Fact]
+	public void MatchIsPlayedToTheResultDialogAndOkLoadsTheRewardScene()
+	{
+		StartMatch(3f);
+		GameObject result = Pitch.GameUI.ResultPanel;
+		// 0-0 at time over goes to sudden death, which ends with its goal.
+		RunUntil(() => result.activeInHierarchy, 120f);
+
+		Assert.Equal("00:00", Pitch.GameUI.TimeLabel.text);
+		Assert.Equal("CGameOver", TeamState(0));
+		Assert.Equal("CGameOver", TeamState(1));
+		Assert.Null(Host.LoadedLevel);
+		result.GetComponent<CDialog>().OnClickOk();
+		Assert.Equal("RewardScene", Host.LoadedLevel);
+	}
+
+	[Fact]
+	public void GoalRaisesTheScorersLabelAndTheConcedingTeamKicksOffNext()
+	{
+		StartMatch();
+		Pitch.BallPlayer = null;
+		// Just before team B's goal line, off the keeper, rolling into the net.
+		Ball.transform.position = new Vector3(CSoccerPitch.FieldWidth * 0.5f - 0.6f, 0.5f, 3f);
+		Ball.rigidbody.velocity = new Vector3(15f, 0f, 0f);
+		RunUntil(() => !Pitch.GameOn, 0.5f);
+		Host.Step();
+
+		Assert.Equal(1, CSingleton<CPlayerSetting>.Instance.Statics[0, 0]);
+		Assert.Equal(0, CSingleton<CPlayerSetting>.Instance.Statics[1, 0]);
+		Assert.Equal("1", Pitch.GameUI.Score[0].text);
+		Assert.Equal("0", Pitch.GameUI.Score[1].text);
+		Assert.Equal(CSoccerTeam.SoccerColor.B, Pitch.NextAttackTeam);
+
+		RunUntil(() => Pitch.GameOn, 20f);
+		Assert.True((Ball.Pos() - Field(1).Pos()).sqrMagnitude < 2f);
+		RunUntil(() => Pitch.BallPlayer != null, 2f);
+		Assert.Same(Field(1), Pitch.BallPlayer);
+	}
+
+	[Fact]
+	public void TimeOverWithUnequalScoresEndsInWinForTheSideAhead()
+	{
+		StartMatch();
+		Pitch._team[1].Score = 2;
+		Pitch._team[0].Score = 1;
+		Pitch.TimeLeft = 0.05f;
+		Host.Run(0.5f);
+
+		Assert.True(Pitch.GameUI.FxTimeOver.activeSelf);
+		Assert.Equal("CGameLose", TeamState(0));
+		Assert.Equal("CGameWin", TeamState(1));
+	}
+
+	[Fact]
+	public void OnlyATacklingOpponentTakesTheHeldBall()
+	{
+		StartMatch();
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		Pitch.BallPlayer = a;
+		// No MP, so the computer does not tackle on its own.
+		b.MP = 0f;
+		b.transform.position = Ball.Pos() + a.transform.forward * 0.3f;
+		bool kept = true;
+		Host.Run(0.2f, () => kept &= Pitch.BallPlayer == a);
+		Assert.True(b.CanHaveBall());
+		Assert.True(kept);
+		Assert.Equal("CAttacking", TeamState(0));
+
+		b.transform.position = Ball.Pos();
+		Assert.True(b.Tackle());
+		Host.Step();
+		Assert.Same(b, Pitch.BallPlayer);
+		// OnHaveBallChange reached both: the old owner's ball time is cleared, the new one's set.
+		Assert.Equal(0f, a.BallTime);
+		Assert.True(b.BallTime > 0f);
+		Assert.Equal("CDefending", TeamState(0));
+		Assert.Equal("CAttacking", TeamState(1));
+	}
+
+	[Fact]
+	public void TwoTacklesDoNotTradeTheBallEveryStep()
+	{
+		StartMatch();
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		Pitch.BallPlayer = null;
+		b.transform.position = Ball.Pos();
+		Assert.True(b.Tackle());
+		RunUntil(() => Pitch.BallPlayer == b, 0.2f);
+
+		a.transform.position = Ball.Pos();
+		Assert.True(a.Tackle());
+		int changes = 0;
+		CPlayerBase owner = b;
+		Host.Run(0.3f, () => { if (Pitch.BallPlayer != owner) { changes++; owner = Pitch.BallPlayer; } });
+		Assert.True(changes <= 1, changes + " changes of owner");
+	}
+}

@@ -1,0 +1,106 @@
+using System.Collections.Generic;
+using System.Linq;
+using TalsaVan;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Weapons and bullets in the match: both field players are human, so neither moves on its own.
+/// </summary>
+public class WeaponTests
+{
+	static CFieldPlayer Field(int team)
+	{
+		return (CFieldPlayer)CSceneSingleton<CSoccerPitch>.Instance._team[team].Players[1];
+	}
+
+	static void StartMatch(string nationA)
+	{
+		MatchScene.Build(new MatchOptions { NationA = nationA, HumanA = true, HumanB = true });
+		for (int i = 0; i < 1000 && !CSceneSingleton<CSoccerPitch>.Instance.GameOn; i++)
+		{
+			Host.Step();
+		}
+		Assert.True(CSceneSingleton<CSoccerPitch>.Instance.GameOn);
+	}
+
+	static List<CBullet> Flying(CFieldPlayer owner)
+	{
+		return Object.FindObjectsOfType(typeof(CBullet)).Cast<CBullet>().Where(b => b.StunAttacker == owner && b.transform.position.y > -1f).ToList();
+	}
+
+	static float GroundAngle(Vector3 from, Vector3 to)
+	{
+		return Mathf.Rad2Deg * (float)System.Math.Atan2(from.x * to.z - from.z * to.x, from.x * to.x + from.z * to.z);
+	}
+
+	[Fact]
+	public void VolleyFansOutTheRowsBulletsAndReusesThemFromThePool()
+	{
+		StartMatch("kor");
+		CFieldPlayer a = Field(0);
+		a.MP = 100f;
+		a.FireBullet();
+		Host.Run(0.3f);
+
+		List<CBullet> volley = Flying(a);
+		Assert.Equal(a.WeaponInfo.bulletCount, volley.Count);
+		Assert.InRange(a.MP, 100f - a._Weapon.FireMP, 100f - a._Weapon.FireMP + 5f);
+		Vector3 centre = Vector3.zero;
+		foreach (CBullet b in volley)
+		{
+			Assert.Equal(a.WeaponInfo.bulletSpeed, b.rigidbody.velocity.magnitude, 3);
+			Assert.Equal("TeamA", b.transform.FindChild("Mesh").tag);
+			centre += b.rigidbody.velocity.normalized;
+		}
+		// Neighbouring bullets are FireAngle apart, symmetric about the middle of the fan.
+		List<float> angles = volley.Select(b => GroundAngle(centre, b.rigidbody.velocity)).OrderBy(x => x).ToList();
+		for (int i = 1; i < angles.Count; i++)
+		{
+			Assert.Equal(a._Weapon.FireAngle, angles[i] - angles[i - 1], 2);
+		}
+		Assert.Equal(0f, angles.Sum(), 2);
+
+		Host.Run(2f);
+		Assert.Empty(Flying(a));
+		a.MP = 100f;
+		a.FireBullet();
+		Host.Run(0.3f);
+		Assert.Subset(new HashSet<CBullet>(volley), new HashSet<CBullet>(Flying(a)));
+	}
+
+	[Fact]
+	public void HitStunsTheOpponentAndFreesTheBall()
+	{
+		StartMatch("kor");
+		CSoccerPitch pitch = CSceneSingleton<CSoccerPitch>.Instance;
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		Vector3 forward = a.transform.forward;
+		forward.y = 0f;
+		b.transform.position = a.Pos() + forward.normalized * 2f;
+		pitch.BallPlayer = b;
+		a.MP = 100f;
+		a.FireBullet();
+		Host.Run(0.5f);
+
+		Assert.True(b.IsStun());
+		Assert.Equal(CStun.Instance, b.GetFSM().CurrentState);
+		Assert.NotEqual<CPlayerBase>(b, pitch.BallPlayer);
+		Assert.Equal(1, CPlayerSetting.Instance.Statics[0, 2]);
+	}
+
+	[Fact]
+	public void BulletOfThePlayersOwnTeamPassesWithoutStun()
+	{
+		StartMatch("kor");
+		CFieldPlayer b = Field(1);
+		CWeaponInfo info = b.WeaponInfo;
+		b._Weapon.Fire(b, b.Pos() + new Vector3(-2f, 1f, 0f), Vector3.right, 1f, "TeamB", b.transform, null, info);
+		Host.Run(0.5f);
+
+		Assert.False(b.IsStun());
+		CBullet bullet = Flying(b).Single();
+		Assert.True(bullet.transform.position.x > b.Pos().x + 1f);
+	}
+}
