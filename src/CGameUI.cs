@@ -716,7 +716,7 @@ public class CGameUI : MonoBehaviour
 			CDialog cDialog = CSingleton<CDialogMgr>.Instance.AddModal(OptionPanel, 0f);
 			if (cDialog != null)
 			{
-				cDialog.GetComponent<COptionPanel>().SetLabelKey("Exit", "Resume");
+				cDialog.GetComponent<COptionPanel>().SetLabelKey("Resume", "Exit");
 				cDialog.eventButtonOk += OnClickOptionResume;
 				cDialog.eventButtonCancel += OnClickOptionExit;
 			}

@@ -6,14 +6,10 @@ using UnityEngine;
 /// </summary>
 public class COptionPanel : CDialog
 {
-	/// <summary>
-	/// The first key labels the cancel button and the second the OK button: the pause dialog
-	/// passes ("Exit", "Resume") and resumes on OK.
-	/// </summary>
-	public void SetLabelKey(string cancelKey, string okKey)
+	public void SetLabelKey(string okKey, string cancelKey)
 	{
-		setLabel("ButtonCancel/Label", cancelKey);
 		setLabel("ButtonOk/Label", okKey);
+		setLabel("ButtonCancel/Label", cancelKey);
 	}
 
 	void setLabel(string child, string key)
