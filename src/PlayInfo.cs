@@ -137,9 +137,6 @@ public class CCharacterPlayInfo
 /// </summary>
 public enum CArcadeClearType
 {
-	None,
-	Clear,
-	AllClear,
 }
 
 /// <summary>

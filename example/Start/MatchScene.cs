@@ -42,7 +42,7 @@ public static class MatchScene
 		Make("Pitch", null).AddComponent<CSoccerPitch>().TimeLeft = options.MatchTime;
 
 		GameObject ball = Make("Ball", null);
-		ball.AddComponent<Rigidbody>().drag = 0.6f;
+		ball.AddComponent<Rigidbody>().drag = 0.85f;
 		ball.AddComponent<SphereCollider>().radius = 0.5f;
 		CSoccerBall soccerBall = ball.AddComponent<CSoccerBall>();
 		const float depth = 2f;

@@ -79,7 +79,7 @@ public static class Program
 			}
 			if (Host.LoadedLevel != null)
 			{
-				Console.WriteLine("{0:F2} level {1}", now, Host.LoadedLevel);
+				Console.WriteLine("{0:F2} level {1} {2}", now, Host.LoadedLevel, Statics());
 				return 0;
 			}
 			string screen = Screen(ui);
@@ -90,8 +90,18 @@ public static class Program
 				lastPrint = now;
 			}
 		}
-		Console.WriteLine("{0:F2} level {1}", now, Host.LoadedLevel ?? "(none)");
+		Console.WriteLine("{0:F2} level {1} {2}", now, Host.LoadedLevel ?? "(none)", Statics());
 		return 0;
+	}
+
+	/// <summary>
+	/// The match's counts per team: goals, shots the keeper faced, stuns, tackles, jumps.
+	/// </summary>
+	static string Statics()
+	{
+		int[,] s = CSingleton<CPlayerSetting>.Instance.Statics;
+		return string.Format("statics A {0}/{1}/{2}/{3}/{4} B {5}/{6}/{7}/{8}/{9}",
+			s[0, 0], s[0, 1], s[0, 2], s[0, 3], s[0, 4], s[1, 0], s[1, 1], s[1, 2], s[1, 3], s[1, 4]);
 	}
 
 	static void Apply(CGameUI ui, string[] cmd)

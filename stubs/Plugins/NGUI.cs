@@ -6,12 +6,11 @@ using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	/// <summary>One side's anchor: a point at `relative` of the target's side plus `absolute` pixels.</summary>
+	/// <summary>One side's anchor: a point at `relative` of the target's side.</summary>
 	public class AnchorPoint
 	{
 		public Transform target;
 		public float relative;
-		public int absolute;
 
 		public AnchorPoint(float relative) { this.relative = relative; }
 	}
@@ -21,7 +20,7 @@ public class UIWidget : MonoBehaviour
 	public AnchorPoint bottomAnchor = new AnchorPoint(0f);
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
 
-	/// <summary>Anchors all four sides to go's edges with the given offsets.</summary>
+	/// <summary>Anchors all four sides to go; with no layout here the pixel offsets move nothing.</summary>
 	public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
 	{
 		Transform t = go != null ? go.transform : null;
@@ -30,10 +29,6 @@ public class UIWidget : MonoBehaviour
 		rightAnchor.relative = 1f;
 		bottomAnchor.relative = 0f;
 		topAnchor.relative = 1f;
-		leftAnchor.absolute = left;
-		rightAnchor.absolute = right;
-		bottomAnchor.absolute = bottom;
-		topAnchor.absolute = top;
 		ResetAnchors();
 	}
 

@@ -12,7 +12,6 @@ namespace UnityEngine
 		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
-		public Camera camera { get { return _gameObject.camera; } }
 
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
@@ -49,7 +48,6 @@ namespace UnityEngine
 
 		public void Invoke(string methodName, float time) { Host.AddInvoke(this, methodName, time, -1f); }
 		public void InvokeRepeating(string methodName, float time, float repeatRate) { Host.AddInvoke(this, methodName, time, repeatRate); }
-		public void CancelInvoke() { Host.Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this)); }
 		public void CancelInvoke(string methodName) { Host.Invokes.RemoveAll(i => ReferenceEquals(i.Owner, this) && i.Name == methodName); }
 		public bool IsInvoking(string methodName) { return Host.Invokes.Exists(i => ReferenceEquals(i.Owner, this) && i.Name == methodName); }
 

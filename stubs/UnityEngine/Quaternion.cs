@@ -110,9 +110,5 @@ namespace UnityEngine
 			Vector3 t = Vector3.Cross(u, v) * 2f;
 			return v + t * q.w + Vector3.Cross(u, t);
 		}
-
-		/// <summary>Equal when they describe the same rotation, as the engine compares.</summary>
-		public static bool operator ==(Quaternion a, Quaternion b) { return Dot(a, b) > 0.999999f; }
-		public static bool operator !=(Quaternion a, Quaternion b) { return !(a == b); }
 	}
 }

@@ -1,17 +1,13 @@
-// Part of the Unity engine stand-in: rendering, sound and animation pieces that draw or play nothing here, some recording what they were asked.
+// Part of the Unity engine stand-in: rendering, sound and animation pieces that draw or play nothing here.
 using System;
 
 namespace UnityEngine
 {
-	/// <summary>Records the last state played and the last trigger set.</summary>
 	public class Animator : Behaviour
 	{
-		public string State { get; private set; }
-		public string Trigger { get; private set; }
-
-		public void Play(string stateName) { State = stateName; }
-		public void Play(string stateName, int layer, float normalizedTime) { State = stateName; }
-		public void SetTrigger(string name) { Trigger = name; }
+		public void Play(string stateName) { }
+		public void Play(string stateName, int layer, float normalizedTime) { }
+		public void SetTrigger(string name) { }
 		public void SetFloat(string name, float value) { }
 		public void SetBool(string name, bool value) { }
 	}

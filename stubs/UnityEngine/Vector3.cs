@@ -10,7 +10,6 @@ namespace UnityEngine
 		public float z;
 
 		public Vector3(float x, float y, float z) { this.x = x; this.y = y; this.z = z; }
-		public Vector3(float x, float y) { this.x = x; this.y = y; z = 0f; }
 
 		public static Vector3 zero { get { return new Vector3(0f, 0f, 0f); } }
 		public static Vector3 one { get { return new Vector3(1f, 1f, 1f); } }
@@ -53,18 +52,10 @@ namespace UnityEngine
 			return v.sqrMagnitude > maxLength * maxLength ? v.normalized * maxLength : v;
 		}
 
-		/// <summary>t is clamped to 0..1.</summary>
-		public static Vector3 Lerp(Vector3 a, Vector3 b, float t)
-		{
-			t = Mathf.Clamp01(t);
-			return a + (b - a) * t;
-		}
-
 		public static Vector3 Scale(Vector3 a, Vector3 b) { return new Vector3(a.x * b.x, a.y * b.y, a.z * b.z); }
 
 		public static Vector3 operator +(Vector3 a, Vector3 b) { return new Vector3(a.x + b.x, a.y + b.y, a.z + b.z); }
 		public static Vector3 operator -(Vector3 a, Vector3 b) { return new Vector3(a.x - b.x, a.y - b.y, a.z - b.z); }
-		public static Vector3 operator -(Vector3 a) { return new Vector3(-a.x, -a.y, -a.z); }
 		public static Vector3 operator *(Vector3 a, float d) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator *(float d, Vector3 a) { return new Vector3(a.x * d, a.y * d, a.z * d); }
 		public static Vector3 operator /(Vector3 a, float d) { return new Vector3(a.x / d, a.y / d, a.z / d); }
