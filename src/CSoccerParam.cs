@@ -90,8 +90,6 @@ public class CSoccerParam : CSingleton<CSoccerParam> {
 		HaveBallSpeed					= 250;										//가지고 있는 타당성
 		// Sqrt(4) gives 32.
 		TackleRangeSqrt				= Sqrt(4f);						//어느 거리에 있으면 잡는지
-		// How far a keeper dives for a shot: one region.
-		KeeperRangeSqrt				= SqrtRegion(1f);
 
 		// A plain distance, not squared: a tenth of the field width.
 		DangerDistance   = CSoccerPitch.FieldWidth * 0.1f;	//여기 안에 다른 상대가 있으면 슛! S_INFIELD에서 사용

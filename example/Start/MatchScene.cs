@@ -35,7 +35,8 @@ public static class MatchScene
 		setting.SelectedCharacter[0] = options.NationA;
 		setting.SelectedCharacter[1] = options.NationB;
 		setting.UserData.HideButtonTip = options.HideButtonTip;
-		Make("SoccerParam", null).AddComponent<CSoccerParam>();
+		// The inspector's keeper dive reach: one region of the pitch (5 units), squared.
+		Make("SoccerParam", null).AddComponent<CSoccerParam>().KeeperRangeSqrt = 25f;
 		Make("AudioMgr", null).AddComponent<CAudioMgr>();
 		Make("DialogMgr", null).AddComponent<CDialogMgr>();
 
