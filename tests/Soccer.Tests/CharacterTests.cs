@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// Characters, costumes and stats of the data file, as the match start puts them on the players.
@@ -8,7 +9,7 @@ public class CharacterTests
 {
 	static CPlayerBase Player(int team, int index)
 	{
-		return CSceneSingleton<CSoccerPitch>.Instance._team[team].Players[index];
+		return Pitch._team[team].Players[index];
 	}
 
 	static bool HasPart(Transform bone, string name)

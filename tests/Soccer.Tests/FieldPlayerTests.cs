@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// The field player's states: the computer's dribble and shot, the human's input and the hand-back
@@ -7,27 +8,6 @@ using Xunit;
 /// </summary>
 public class FieldPlayerTests
 {
-	static CSoccerPitch Pitch { get { return CSceneSingleton<CSoccerPitch>.Instance; } }
-	static CSoccerBall Ball { get { return CSceneSingleton<CSoccerBall>.Instance; } }
-
-	static CFieldPlayer Field(int team)
-	{
-		return (CFieldPlayer)Pitch._team[team].Players[1];
-	}
-
-	/// <summary>
-	/// Builds the match and runs it to the kick-off.
-	/// </summary>
-	static void StartMatch(bool humanA)
-	{
-		MatchScene.Build(new MatchOptions { HumanA = humanA });
-		for (int i = 0; i < 600 && !Pitch.GameOn; i++)
-		{
-			Host.Step();
-		}
-		Assert.True(Pitch.GameOn);
-	}
-
 	/// <summary>
 	/// Lays the ball before the player and runs until the pitch has given it to the player.
 	/// </summary>
@@ -54,7 +34,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void ComputerDribblesTowardTheGoalAndShoots()
 	{
-		StartMatch(false);
+		Start(new MatchOptions { HumanA = false });
 		CFieldPlayer b = Field(1);
 		Field(0).transform.position = new Vector3(20, 0, 12);
 		b.transform.position = new Vector3(14, 0, 0);
@@ -74,7 +54,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanMovesWithTheAxis()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		float x = a.Pos().x;
 		Input.SetAxis("Horizontal", 1f);
@@ -87,7 +67,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanShootsOnReleasingZ()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		Field(1).gameObject.SetActive(false);
 		GiveBall(a);
@@ -103,7 +83,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanFiresOnReleasingZWithoutTheBall()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		GiveBall(Field(1));
 		a.MP = 100f;
@@ -120,7 +100,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanTacklesWithXWhenTheOpponentHasTheBall()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		GiveBall(Field(1));
 		Press(KeyCode.X);
@@ -131,7 +111,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanDashesWithXOtherwise()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		Field(1).gameObject.SetActive(false);
 		a.MP = 100f;
@@ -144,7 +124,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void HumanJumpsWithC()
 	{
-		StartMatch(true);
+		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
 		a.MP = 100f;
 		Press(KeyCode.C);
@@ -157,7 +137,7 @@ public class FieldPlayerTests
 	[Fact]
 	public void AttackHandsBackToProtectGoalWhenTheVolleyEnds()
 	{
-		StartMatch(false);
+		Start(new MatchOptions { HumanA = false });
 		CFieldPlayer a = Field(0);
 		CFieldPlayer b = Field(1);
 		// Far from team A's goal, so the holder dribbles through the volley instead of shooting.

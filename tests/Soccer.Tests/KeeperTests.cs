@@ -1,34 +1,23 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// The keeper: answering shots, catching and putting the ball back in play.
 /// </summary>
 public class KeeperTests
 {
-	static CSoccerPitch StartMatch(MatchOptions options)
-	{
-		MatchScene.Build(options);
-		CSoccerPitch pitch = CSceneSingleton<CSoccerPitch>.Instance;
-		for (int i = 0; i < 1000 && !pitch.GameOn; i++)
-		{
-			Host.Step();
-		}
-		Assert.True(pitch.GameOn);
-		return pitch;
-	}
-
 	[Fact]
 	public void ShotAtTheGoalIsAnsweredAndCaught()
 	{
-		CSoccerPitch pitch = StartMatch(new MatchOptions { HumanA = true });
-		CFieldPlayer shooter = (CFieldPlayer)pitch._team[0].Players[1];
-		CGoalKeeper keeper = (CGoalKeeper)pitch._team[1].Players[0];
-		pitch._team[1].Players[1].transform.position = new Vector3(15, 0, -12);
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer shooter = Field(0);
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[1].Players[0];
+		Pitch._team[1].Players[1].transform.position = new Vector3(15, 0, -12);
 		shooter.transform.position = new Vector3(8, 0, 0);
 		shooter.transform.rotation = Quaternion.LookRotation(Vector3.right);
-		pitch.BallPlayer = shooter;
+		Pitch.BallPlayer = shooter;
 
 		shooter.ShootAuto(Vector3.right, 0f);
 		HashSet<string> states = new HashSet<string>();
@@ -37,14 +26,14 @@ public class KeeperTests
 
 		Assert.True(states.Contains("CCatchBallMove") || states.Contains("CCatchBallJump"));
 		Assert.True(held);
-		Assert.Equal(0, pitch._team[0].Score);
+		Assert.Equal(0, Pitch._team[0].Score);
 	}
 
 	[Fact]
 	public void ShotWideOfTheGoalIsNotAnswered()
 	{
-		CSoccerPitch pitch = StartMatch(new MatchOptions());
-		CGoalKeeper keeper = (CGoalKeeper)pitch._team[1].Players[0];
+		Start(new MatchOptions());
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[1].Players[0];
 
 		float sec;
 		Vector3 pos;
@@ -54,21 +43,21 @@ public class KeeperTests
 	[Fact]
 	public void KeeperHoldingTheBallPassesToItsFieldPlayer()
 	{
-		CSoccerPitch pitch = StartMatch(new MatchOptions { HumanA = true });
-		CGoalKeeper keeper = (CGoalKeeper)pitch._team[0].Players[0];
-		CPlayerBase receiver = pitch._team[0].Players[1];
-		pitch._team[1].Players[1].gameObject.SetActive(false);
+		Start(new MatchOptions { HumanA = true });
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[0].Players[0];
+		CPlayerBase receiver = Pitch._team[0].Players[1];
+		Pitch._team[1].Players[1].gameObject.SetActive(false);
 		receiver.transform.position = new Vector3(-11, 0, 0);
-		pitch.BallPlayer = keeper;
+		Pitch.BallPlayer = keeper;
 		Assert.Equal("CPutBallBackInPlay", keeper.GetStateName());
 
 		Vector3 pass = Vector3.zero;
 		CPlayerBase next = null;
 		Host.Run(5f, () =>
 		{
-			Rigidbody ball = CSceneSingleton<CSoccerBall>.Instance.rigidbody;
-			if (pass == Vector3.zero && pitch.BallPlayer == null) pass = ball.velocity;
-			if (next == null && pitch.BallPlayer != null && pitch.BallPlayer != keeper) next = pitch.BallPlayer;
+			Rigidbody ball = Ball.rigidbody;
+			if (pass == Vector3.zero && Pitch.BallPlayer == null) pass = ball.velocity;
+			if (next == null && Pitch.BallPlayer != null && Pitch.BallPlayer != keeper) next = Pitch.BallPlayer;
 		});
 
 		Vector3 toReceiver = receiver.Pos() - keeper.Pos();

@@ -1,5 +1,6 @@
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// The match as the start builds it: played to the result dialog, goals and the next kick-off, the
@@ -7,41 +8,10 @@ using Xunit;
 /// </summary>
 public class MatchTests
 {
-	static CSoccerPitch Pitch { get { return CSceneSingleton<CSoccerPitch>.Instance; } }
-	static CSoccerBall Ball { get { return CSceneSingleton<CSoccerBall>.Instance; } }
-
-	static CFieldPlayer Field(int team)
-	{
-		return (CFieldPlayer)Pitch._team[team].Players[1];
-	}
-
-	static string TeamState(int team)
-	{
-		return Pitch._team[team].GetFSM().CurrentState.ToString();
-	}
-
-	/// <summary>
-	/// Steps until the condition holds, at most the given seconds.
-	/// </summary>
-	static void RunUntil(System.Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++)
-		{
-			Host.Step();
-		}
-		Assert.True(done());
-	}
-
-	static void StartMatch(float matchTime = 60f)
-	{
-		MatchScene.Build(new MatchOptions { MatchTime = matchTime, Seed = 1 });
-		RunUntil(() => Pitch.GameOn, 12f);
-	}
-
 	[Fact]
 	public void MatchIsPlayedToTheResultDialogAndOkLoadsTheRewardScene()
 	{
-		StartMatch(3f);
+		Start(new MatchOptions { MatchTime = 3f, Seed = 1 });
 		GameObject result = Pitch.GameUI.ResultPanel;
 		// 0-0 at time over goes to sudden death, which ends with its goal.
 		RunUntil(() => result.activeInHierarchy, 120f);
@@ -57,7 +27,7 @@ public class MatchTests
 	[Fact]
 	public void GoalRaisesTheScorersLabelAndTheConcedingTeamKicksOffNext()
 	{
-		StartMatch();
+		Start(new MatchOptions { MatchTime = 60f, Seed = 1 });
 		Pitch.BallPlayer = null;
 		// Just before team B's goal line, off the keeper, rolling into the net.
 		Ball.transform.position = new Vector3(CSoccerPitch.FieldWidth * 0.5f - 0.6f, 0.5f, 3f);
@@ -80,7 +50,7 @@ public class MatchTests
 	[Fact]
 	public void TimeOverWithUnequalScoresEndsInWinForTheSideAhead()
 	{
-		StartMatch();
+		Start(new MatchOptions { MatchTime = 60f, Seed = 1 });
 		Pitch._team[1].Score = 2;
 		Pitch._team[0].Score = 1;
 		Pitch.TimeLeft = 0.05f;
@@ -94,7 +64,7 @@ public class MatchTests
 	[Fact]
 	public void OnlyATacklingOpponentTakesTheHeldBall()
 	{
-		StartMatch();
+		Start(new MatchOptions { MatchTime = 60f, Seed = 1 });
 		CFieldPlayer a = Field(0);
 		CFieldPlayer b = Field(1);
 		Pitch.BallPlayer = a;
@@ -121,7 +91,7 @@ public class MatchTests
 	[Fact]
 	public void TwoTacklesDoNotTradeTheBallEveryStep()
 	{
-		StartMatch();
+		Start(new MatchOptions { MatchTime = 60f, Seed = 1 });
 		CFieldPlayer a = Field(0);
 		CFieldPlayer b = Field(1);
 		Pitch.BallPlayer = null;

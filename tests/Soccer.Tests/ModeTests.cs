@@ -1,6 +1,7 @@
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// The modes and the interface as the start runs them: sudden death, survival, the arcade tutorial,
@@ -8,35 +9,8 @@ using Xunit;
 /// </summary>
 public class ModeTests
 {
-	static CSoccerPitch Pitch { get { return CSceneSingleton<CSoccerPitch>.Instance; } }
-	static CSoccerBall Ball { get { return CSceneSingleton<CSoccerBall>.Instance; } }
 	static CPlayerSetting Setting { get { return CSingleton<CPlayerSetting>.Instance; } }
 	static CGameUI UI { get { return Pitch.GameUI; } }
-
-	static CFieldPlayer Field(int team)
-	{
-		return (CFieldPlayer)Pitch._team[team].Players[1];
-	}
-
-	static string TeamState(int team)
-	{
-		return Pitch._team[team].GetFSM().CurrentState.ToString();
-	}
-
-	static void RunUntil(System.Func<bool> done, float seconds)
-	{
-		for (int i = 0; i < seconds / Host.FrameTime && !done(); i++)
-		{
-			Host.Step();
-		}
-		Assert.True(done());
-	}
-
-	static void Start(MatchOptions options)
-	{
-		MatchScene.Build(options);
-		RunUntil(() => Pitch.GameOn, 12f);
-	}
 
 	/// <summary>
 	/// Rolls the free ball over the goal line of the team that concedes and waits for the goal.

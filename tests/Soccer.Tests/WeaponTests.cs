@@ -3,27 +3,13 @@ using System.Linq;
 using TalsaVan;
 using UnityEngine;
 using Xunit;
+using static TestScene;
 
 /// <summary>
 /// Weapons and bullets in the match: both field players are human, so neither moves on its own.
 /// </summary>
 public class WeaponTests
 {
-	static CFieldPlayer Field(int team)
-	{
-		return (CFieldPlayer)CSceneSingleton<CSoccerPitch>.Instance._team[team].Players[1];
-	}
-
-	static void StartMatch(string nationA)
-	{
-		MatchScene.Build(new MatchOptions { NationA = nationA, HumanA = true, HumanB = true });
-		for (int i = 0; i < 1000 && !CSceneSingleton<CSoccerPitch>.Instance.GameOn; i++)
-		{
-			Host.Step();
-		}
-		Assert.True(CSceneSingleton<CSoccerPitch>.Instance.GameOn);
-	}
-
 	static List<CBullet> Flying(CFieldPlayer owner)
 	{
 		return Object.FindObjectsOfType(typeof(CBullet)).Cast<CBullet>().Where(b => b.StunAttacker == owner && b.transform.position.y > -1f).ToList();
@@ -37,7 +23,7 @@ public class WeaponTests
 	[Fact]
 	public void VolleyFansOutTheRowsBulletsAndReusesThemFromThePool()
 	{
-		StartMatch("kor");
+		Start(new MatchOptions { NationA = "kor", HumanA = true, HumanB = true });
 		CFieldPlayer a = Field(0);
 		a.MP = 100f;
 		a.FireBullet();
@@ -72,28 +58,27 @@ public class WeaponTests
 	[Fact]
 	public void HitStunsTheOpponentAndFreesTheBall()
 	{
-		StartMatch("kor");
-		CSoccerPitch pitch = CSceneSingleton<CSoccerPitch>.Instance;
+		Start(new MatchOptions { NationA = "kor", HumanA = true, HumanB = true });
 		CFieldPlayer a = Field(0);
 		CFieldPlayer b = Field(1);
 		Vector3 forward = a.transform.forward;
 		forward.y = 0f;
 		b.transform.position = a.Pos() + forward.normalized * 2f;
-		pitch.BallPlayer = b;
+		Pitch.BallPlayer = b;
 		a.MP = 100f;
 		a.FireBullet();
 		Host.Run(0.5f);
 
 		Assert.True(b.IsStun());
 		Assert.Equal(CStun.Instance, b.GetFSM().CurrentState);
-		Assert.NotEqual<CPlayerBase>(b, pitch.BallPlayer);
+		Assert.NotEqual<CPlayerBase>(b, Pitch.BallPlayer);
 		Assert.Equal(1, CPlayerSetting.Instance.Statics[0, 2]);
 	}
 
 	[Fact]
 	public void BulletOfThePlayersOwnTeamPassesWithoutStun()
 	{
-		StartMatch("kor");
+		Start(new MatchOptions { NationA = "kor", HumanA = true, HumanB = true });
 		CFieldPlayer b = Field(1);
 		CWeaponInfo info = b.WeaponInfo;
 		b._Weapon.Fire(b, b.Pos() + new Vector3(-2f, 1f, 0f), Vector3.right, 1f, "TeamB", b.transform, null, info);
