@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Fires at the protect target. CFieldPlayer.JobFireBullet hands back to CProtectGoal when the volley
-/// ends; a shot that does not fit goes back at once.
+/// Fires at the protect target, unless CProtectGoal's shot is already under way.
+/// CFieldPlayer.JobFireBullet hands back to CProtectGoal when the volley ends; a shot that does not
+/// fit goes back at once.
 /// </summary>
 public class CAttack : CState<CFieldPlayer>
 {
@@ -26,7 +27,7 @@ public class CAttack : CState<CFieldPlayer>
     #region Functions
     public override void Enter(CFieldPlayer player)
     {
-        if (!player.DoAttack(player.ProtectTarget))
+        if (!player.IsFiring() && !player.DoAttack(player.ProtectTarget))
         {
             player.SetTeamState(CProtectGoal.Instance);
         }

@@ -24,6 +24,12 @@ public class CCatchBallJump : CState<CGoalKeeper>
     #endregion
 
     #region Functions
+    public override void Enter(CGoalKeeper keeper)
+    {
+        keeper.LookAt = keeper.CatchPos;
+        keeper.ChangeMaxSpeed(CSingleton<CSoccerParam>.Instance.MaxJumpSpeed / keeper.GetMaxSpeed());
+    }
+
     public override void Execute(CGoalKeeper keeper)
     {
         if (keeper.HasBall() || (Time.time > keeper.CatchTime && !keeper.IsJumping()))

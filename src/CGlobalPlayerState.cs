@@ -24,9 +24,5 @@ public class CGlobalPlayerState : CState<CFieldPlayer>
     #endregion
 
     #region Functions
-    public override bool OnMessage(CFieldPlayer player, CTelegram telegram)
-    {
-        return telegram.Msg == (int)STATE_EVENT_MSG_TYPE.EVENT_MSG_GAME_RESULT;
-    }
     #endregion
 }

@@ -1,5 +1,9 @@
 using UnityEngine;
 
+/// <summary>
+/// The keeper: tends its goal, answers shots with a run or a jump, and holds a won ball in its
+/// hands until it puts it back in play.
+/// </summary>
 public class CGoalKeeper : CPlayerBase {
     const float Gravity = 9.81f;
 
@@ -17,6 +21,10 @@ public class CGoalKeeper : CPlayerBase {
     /// Time.time at which the ball reaches the contact point of the last MoveToCatch or JumpToCatch.
     /// </summary>
     public float CatchTime { get; private set; }
+    /// <summary>
+    /// The contact point of the last JumpToCatch.
+    /// </summary>
+    public Vector3 CatchPos { get; private set; }
 
     public override string GetStateName() {
         return GetFSM().CurrentState.ToString();
@@ -27,9 +35,6 @@ public class CGoalKeeper : CPlayerBase {
 
         Role = CPlayerRole.GoalKeeper;
         _stateMachine = gameObject.AddComponent<CGoalKeeperStateMachine>();
-
-        SetIndividualState(CNoneKeeper.Instance);
-        SetTeamState(CNoneKeeper.Instance);
     }
     protected override void Start() {
         base.Start();
@@ -70,10 +75,6 @@ public class CGoalKeeper : CPlayerBase {
         } else {
             GetFSM().ChangeState(States[1]);
         }
-    }
-
-    public override bool MessageHandler(CTelegram msg) {
-        return _stateMachine.HandleMessage(msg);
     }
 
     protected override void EndKickJob() {
@@ -157,20 +158,18 @@ public class CGoalKeeper : CPlayerBase {
 
     /// <summary>
     /// Leaves the ground at once on a throw that brings the hands to pos after sec, the speed at
-    /// most MaxJumpSpeed. The speed cap is raised for the jump; CCatchBallJump puts it back.
+    /// most MaxJumpSpeed. CCatchBallJump, set right after, faces pos and raises the speed cap.
     /// </summary>
     public void JumpToCatch(float sec, Vector3 pos) {
         CatchTime = Time.time + sec;
+        CatchPos = pos;
         StopAll();
-        LookAt = pos;
 
         float handHeight = (Hands[0].position.y + Hands[1].position.y) * 0.5f - Pos().y;
         Vector3 target = new Vector3(pos.x, Mathf.Max(0f, pos.y - handHeight), pos.z);
         Vector3 velocity = (target - Pos()) / sec;
         velocity.y += 0.5f * Gravity * sec;
 
-        float maxJumpSpeed = CSingleton<CSoccerParam>.Instance.MaxJumpSpeed;
-        ChangeMaxSpeed(maxJumpSpeed / GetMaxSpeed());
-        _r.velocity = Vector3.ClampMagnitude(velocity, maxJumpSpeed);
+        _r.velocity = Vector3.ClampMagnitude(velocity, CSingleton<CSoccerParam>.Instance.MaxJumpSpeed);
     }
 }

@@ -15,12 +15,11 @@ public class CParticleObject : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Ends the effect now: it goes back to its pool at once.
+	/// Stops emitting. There is nothing to emit here, and the pool takes the effect back at its
+	/// ReserveRecycle, which may already have handed it to another player.
 	/// </summary>
 	public void Stop()
 	{
-		CancelInvoke("recycle");
-		recycle();
 	}
 
 	public void ReserveRecycle()

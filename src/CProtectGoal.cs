@@ -27,6 +27,7 @@ public class CProtectGoal : CState<CFieldPlayer>
     public override void Enter(CFieldPlayer player)
     {
         player.ProtectTarget = CSceneSingleton<CSoccerPitch>.Instance.BallPlayer;
+        player.StopAll();
     }
 
     public override void Execute(CFieldPlayer player)
@@ -35,14 +36,21 @@ public class CProtectGoal : CState<CFieldPlayer>
         {
             player.ProtectTarget = CSceneSingleton<CSoccerPitch>.Instance.BallPlayer;
         }
-        // A keeper holding the ball is given room: the player falls back to a safe region until the
-        // ball is played, then interposes again.
+        // A keeper holding the ball is given room: the player falls back to a safe region and keeps
+        // it while it stays safe.
         if (player.ProtectTarget != null && player.ProtectTarget.Role == CPlayerRole.GoalKeeper && player.ProtectTarget.HasBall())
         {
-            CRegion retreat = player.Steering.On(CSteering.BehaviorType.arrive) ? null : player.FindRetreatRegion();
-            if (retreat != null)
+            if (!player.Steering.On(CSteering.BehaviorType.arrive) || !player.CheckRetreat(player.Steering.Target))
             {
-                player.StartArrive(retreat.Center);
+                CRegion retreat = player.FindRetreatRegion();
+                if (retreat != null)
+                {
+                    player.StartArrive(retreat.Center);
+                }
+                else
+                {
+                    player.StopAll();
+                }
             }
             return;
         }
@@ -59,8 +67,8 @@ public class CProtectGoal : CState<CFieldPlayer>
         {
             return;
         }
-        // DoAttack never fires at a keeper, so a keeper holding the ball is not worth a try.
-        if (player.ProtectTarget != null && player.ProtectTarget.Role != CPlayerRole.GoalKeeper && player.CanFireBullet())
+        // CAttack waits for the volley that DoAttack has started.
+        if (player.CanFireBullet() && player.DoAttack(player.ProtectTarget))
         {
             player.SetTeamState(CAttack.Instance);
         }

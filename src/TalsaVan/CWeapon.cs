@@ -11,7 +11,7 @@ namespace TalsaVan
     {
         public CBullet Bullet;
 
-        // The AI takes this as its attack range: it is squared and doubled into WeaponRangeSqrt.
+        // BuildWeapon squares and doubles it into the owner's WeaponRangeSqrt.
         public float Range;
 
         public float FireMP;
