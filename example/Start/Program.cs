@@ -55,7 +55,7 @@ public static class Program
 					script.Add(text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
 				}
 			}
-			script.Sort((a, b) => float.Parse(a[0], Inv).CompareTo(float.Parse(b[0], Inv)));
+			script = script.OrderBy(line => float.Parse(line[0], Inv)).ToList();
 		}
 
 		MatchScene.Build(options);
@@ -114,7 +114,7 @@ public static class Program
 			case "axis": Input.SetAxis(cmd[2], float.Parse(cmd[3], Inv)); break;
 			case "joystick": joystick.Touch(new Vector2(float.Parse(cmd[2], Inv), float.Parse(cmd[3], Inv))); break;
 			case "joystickend": joystick.Release(); break;
-			case "call": typeof(CGameUI).GetMethod(cmd[2], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(ui, null); break;
+			case "call": typeof(CGameUI).GetMethod(cmd[2], BindingFlags.Instance | BindingFlags.Public).Invoke(ui, null); break;
 			case "ok": OpenDialog()?.OnClickOk(); break;
 			case "cancel": OpenDialog()?.OnClickCancel(); break;
 			default: throw new InvalidDataException("unknown input command: " + string.Join(" ", cmd));

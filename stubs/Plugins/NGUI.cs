@@ -54,14 +54,11 @@ public class UISlider : MonoBehaviour
 	public float value = 1f;
 }
 
-/// <summary>Starts the tweens of an effect; here it counts how often it was played.</summary>
+/// <summary>Starts the tweens of an effect; nothing animates here.</summary>
 public class UIPlayTween : MonoBehaviour
 {
-	public int PlayCount;
-
 	public void Play(bool forward)
 	{
-		PlayCount++;
 	}
 }
 

@@ -5,9 +5,7 @@ namespace UnityEngine
 	public enum ForceMode
 	{
 		Force,
-		Acceleration,
-		Impulse,
-		VelocityChange
+		Impulse
 	}
 
 	public abstract class Collider : Component

@@ -9,7 +9,7 @@ namespace UnityEngine
 
 		public GameObject gameObject { get { return _gameObject; } }
 		public Transform transform { get { return _gameObject.transform; } }
-		public string tag { get { return _gameObject.tag; } set { _gameObject.tag = value; } }
+		public string tag { get { return _gameObject.tag; } }
 		public Rigidbody rigidbody { get { return _gameObject.rigidbody; } }
 		public Collider collider { get { return _gameObject.collider; } }
 

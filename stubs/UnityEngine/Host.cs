@@ -20,7 +20,6 @@ namespace UnityEngine
 		internal static readonly List<GameObject> Objects = new List<GameObject>();
 		internal static readonly List<Component> Components = new List<Component>();
 		internal static readonly List<Object> PendingDestroy = new List<Object>();
-		internal static readonly List<Object> Persistent = new List<Object>();
 		internal static readonly List<Invocation> Invokes = new List<Invocation>();
 		internal static readonly List<Coroutine> Coroutines = new List<Coroutine>();
 		internal static readonly Dictionary<string, GameObject> Prefabs = new Dictionary<string, GameObject>();
@@ -122,7 +121,6 @@ namespace UnityEngine
 			Objects.Clear();
 			Components.Clear();
 			PendingDestroy.Clear();
-			Persistent.Clear();
 			Invokes.Clear();
 			Coroutines.Clear();
 			Prefabs.Clear();

@@ -37,7 +37,7 @@ namespace UnityEngine
 				Host.PendingDestroy.Add(obj);
 		}
 
-		public static void DontDestroyOnLoad(Object target) { Host.Persistent.Add(target); }
+		public static void DontDestroyOnLoad(Object target) { }
 
 		public static Object FindObjectOfType(Type type)
 		{
@@ -49,16 +49,8 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			var found = new List<Object>();
-			if (typeof(GameObject).IsAssignableFrom(type))
-			{
-				foreach (GameObject g in Host.Objects)
-					if (g.activeInHierarchy && !g._destroyed) found.Add(g);
-			}
-			else
-			{
-				foreach (Component c in Host.Components)
-					if (type.IsInstanceOfType(c) && !c._destroyed && c.gameObject.activeInHierarchy) found.Add(c);
-			}
+			foreach (Component c in Host.Components)
+				if (type.IsInstanceOfType(c) && !c._destroyed && c.gameObject.activeInHierarchy) found.Add(c);
 			return found.ToArray();
 		}
 

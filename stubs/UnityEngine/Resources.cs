@@ -6,8 +6,6 @@ namespace UnityEngine
 {
 	public static class Resources
 	{
-		static readonly string[] textExtensions = { ".txt", ".json", ".xml", ".csv", ".bytes", ".html", ".yaml" };
-
 		/// <summary>
 		/// A registered prefab, else a text file under the program's Resources folder (any
 		/// extension) as a TextAsset; art that is not there is null.
@@ -19,9 +17,7 @@ namespace UnityEngine
 			string dir = Path.GetDirectoryName(full);
 			if (!Directory.Exists(dir)) return null;
 			foreach (string file in Directory.GetFiles(dir, Path.GetFileName(full) + ".*"))
-				if (Path.GetFileNameWithoutExtension(file) == Path.GetFileName(full)
-					&& Array.IndexOf(textExtensions, Path.GetExtension(file).ToLowerInvariant()) >= 0)
-					return new TextAsset { _name = Path.GetFileName(full), text = File.ReadAllText(file) };
+				return new TextAsset { _name = Path.GetFileName(full), text = File.ReadAllText(file) };
 			return null;
 		}
 	}

@@ -19,9 +19,7 @@ namespace UnityEngine
 			switch (mode)
 			{
 				case ForceMode.Force: pendingAcceleration += force / mass; break;
-				case ForceMode.Acceleration: pendingAcceleration += force; break;
 				case ForceMode.Impulse: velocity += force / mass; break;
-				case ForceMode.VelocityChange: velocity += force; break;
 			}
 		}
 	}

@@ -5,7 +5,7 @@ using static TestScene;
 /// <summary>
 /// Characters, costumes and stats of the data file, as the match start puts them on the players.
 /// </summary>
-public class CharacterTests
+public class CharacterTests : SceneTest
 {
 	static CPlayerBase Player(int team, int index)
 	{

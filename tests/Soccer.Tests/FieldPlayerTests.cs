@@ -6,7 +6,7 @@ using static TestScene;
 /// The field player's states: the computer's dribble and shot, the human's input and the hand-back
 /// from CAttack after a volley.
 /// </summary>
-public class FieldPlayerTests
+public class FieldPlayerTests : SceneTest
 {
 	/// <summary>
 	/// Lays the ball before the player and runs until the pitch has given it to the player.

@@ -5,7 +5,7 @@ using Xunit;
 /// The first commit's own logic that needs no match yet: the dispatcher, the play records and the
 /// steering behaviours.
 /// </summary>
-public class FirstCommitTests
+public class FirstCommitTests : SceneTest
 {
 	[Fact]
 	public void DelayedTelegramArrivesOnlyAfterItsDelay()

@@ -6,7 +6,7 @@ using static TestScene;
 /// <summary>
 /// The keeper: answering shots, catching and putting the ball back in play.
 /// </summary>
-public class KeeperTests
+public class KeeperTests : SceneTest
 {
 	[Fact]
 	public void ShotAtTheGoalIsAnsweredAndCaught()

@@ -6,7 +6,7 @@ using static TestScene;
 /// The match as the start builds it: played to the result dialog, goals and the next kick-off, the
 /// end of time, and the possession rule the play rests on.
 /// </summary>
-public class MatchTests
+public class MatchTests : SceneTest
 {
 	[Fact]
 	public void MatchIsPlayedToTheResultDialogAndOkLoadsTheRewardScene()

@@ -7,7 +7,7 @@ using static TestScene;
 /// The modes and the interface as the start runs them: sudden death, survival, the arcade tutorial,
 /// the dialogs and pause, the button tip, and the gauges, cameras and test handlers.
 /// </summary>
-public class ModeTests
+public class ModeTests : SceneTest
 {
 	static CPlayerSetting Setting { get { return CSingleton<CPlayerSetting>.Instance; } }
 	static CGameUI UI { get { return Pitch.GameUI; } }
@@ -148,7 +148,7 @@ public class ModeTests
 	}
 
 	[Fact]
-	public void ModalDialogsAndThePauseDialogResumeExitAndResult()
+	public void ModalDialogsAndThePauseDialogResumeAndExit()
 	{
 		Start(new MatchOptions { HumanA = true, Seed = 1 });
 
@@ -190,10 +190,6 @@ public class ModeTests
 		Host.Run(1f);
 		Assert.True(Pitch.TimeLeft < timeLeft);
 		Assert.Null(Host.LoadedLevel);
-
-		UI.ShowResult();
-		UI.ResultPanel.GetComponent<CDialog>().OnClickOk();
-		Assert.Equal("RewardScene", Host.LoadedLevel);
 
 		UI.OnButtonPauseUp();
 		Assert.Equal(0.3f, option.transform.FindChild("ButtonSize").GetComponent<UISlider>().value, 3);

@@ -1,3 +1,5 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -39,5 +41,26 @@ static class TestScene
 	{
 		MatchScene.Build(options);
 		RunUntil(() => Pitch.GameOn, 12f);
+	}
+}
+
+/// <summary>
+/// A test fails when a script threw: the engine stand-in, as Unity does, only logs a script's
+/// exception to the error output and goes on.
+/// </summary>
+public abstract class SceneTest : IDisposable
+{
+	readonly TextWriter _error = Console.Error;
+	readonly StringWriter _log = new StringWriter();
+
+	protected SceneTest()
+	{
+		Console.SetError(_log);
+	}
+
+	public void Dispose()
+	{
+		Console.SetError(_error);
+		Assert.Equal("", _log.ToString());
 	}
 }

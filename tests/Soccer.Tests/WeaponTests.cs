@@ -8,7 +8,7 @@ using static TestScene;
 /// <summary>
 /// Weapons and bullets in the match: both field players are human, so neither moves on its own.
 /// </summary>
-public class WeaponTests
+public class WeaponTests : SceneTest
 {
 	static List<CBullet> Flying(CFieldPlayer owner)
 	{
