@@ -143,7 +143,7 @@ public class CFieldPlayer : CPlayerBase {
         if (IsHuman) {
             if (CSoccerPitch.Instance.GameOn) {
                 Vector3 nowForce = Vector3.zero;
-                // Only the human on team AAA reads the keyboard, and only it subscribes to the
+                // Only the human on team A reads the keyboard, and only it subscribes to the
                 // joystick in Start. Other human players move with just the joystick force, which
                 // nothing sets for them.
                 if (Team.TeamColor == CSoccerTeam.SoccerColor.A) {
@@ -827,7 +827,7 @@ public class CFieldPlayer : CPlayerBase {
         CRegion ball = CSceneSingleton<CSoccerPitch>.Instance.FindRegion(CSceneSingleton<CSoccerBall>.Instance.Pos());
         CRegion my = CSceneSingleton<CSoccerPitch>.Instance.FindRegion(Pos());
 
-        // Columns run from sx up to, but not including, ex. For team AAA these are the five
+        // Columns run from sx up to, but not including, ex. For team A these are the five
         // columns from the ball's column toward higher X; for the other team, the five below it.
         // If the range is empty, e.g. the other team with the ball in column 0, Vector3.zero is
         // returned.
@@ -939,7 +939,7 @@ public class CFieldPlayer : CPlayerBase {
         int diffX = 2;
         
         if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
-            // Columns are limited to 0 through RegionX/2 inclusive. Team AAA looks from two
+            // Columns are limited to 0 through RegionX/2 inclusive. Team A looks from two
             // columns below its own to one above; the other team looks from one below to two
             // above.
             sx = Mathf.Clamp(my.X - diffX, 0, CSceneSingleton<CSoccerPitch>.Instance.RegionX/2);
@@ -1183,7 +1183,7 @@ public class CFieldPlayer : CPlayerBase {
         int sx, ex, sy, ey;
 
         if (Team.TeamColor == CSoccerTeam.SoccerColor.A) { // right
-            // Team AAA scans four columns starting at the middle column toward higher X; the other
+            // Team A scans four columns starting at the middle column toward higher X; the other
             // team scans the four ending at it. Every row is included.
             sx = CSceneSingleton<CSoccerPitch>.Instance.RegionX / 2;
             ex = CSceneSingleton<CSoccerPitch>.Instance.RegionX / 2 + 3;
