@@ -52,6 +52,9 @@ public class CGoalKeeper : CPlayerBase {
         if (isGet) {
             _ballControl = BallControl.Catch;
             _ball.Trap();
+        } else {
+            // The speed cap loses the holding factor with the ball.
+            ChangeMaxSpeed(1f);
         }
     }
 
@@ -86,7 +89,7 @@ public class CGoalKeeper : CPlayerBase {
     /// <summary>
     /// Follows the kicked ball step by step (gravity, the ball's drag, resting on the ground) to
     /// where it passes the keeper, or the goal line when the keeper is not in front of it.
-    /// Returns 0 when the ball misses the goal mouth or cannot be reached, 1 when running gets
+    /// Returns 0 when the ball misses the goal box or cannot be reached, 1 when running gets
     /// there in time with the ball at most BallFalling high, and 2 when it takes a jump: a high
     /// ball, or a dive reaching up to KeeperJumpBallSpeed times the run within KeeperRangeSqrt.
     /// </summary>
@@ -107,13 +110,18 @@ public class CGoalKeeper : CPlayerBase {
         float dt = Time.fixedDeltaTime;
         float drag = _ball.rigidbody.drag;
         float radius = _ball.transform.lossyScale.y * 0.5f;
+        // A goal is the ball's bounds touching the goal box behind the line, as the pitch counts it.
+        Bounds box = _ball.GoalBoxCollider[Team.Index].bounds;
+        Bounds bounds = _ball.collider.bounds;
         Vector3 p = ballPos;
         Vector3 v = kickForce;
         float t = 0f;
         bool met = false;
-        while ((goalX - p.x) * side > 0f) {
-            // A ball still short of the line after three seconds is no shot.
-            if (t > 3f) return 0;
+        bool scores = false;
+        while (!scores) {
+            // A ball that has passed the goal box, or is still short of it after three seconds, is
+            // no shot.
+            if (t > 3f || (p.x - box.center.x) * side > box.extents.x) return 0;
 
             v.y -= Gravity * dt;
             v *= 1f - drag * dt;
@@ -123,17 +131,16 @@ public class CGoalKeeper : CPlayerBase {
                 v.y = 0f;
             }
             t += dt;
+            bounds.center = p;
+            scores = box.Intersects(bounds);
 
-            if (!met && (catchX - p.x) * side <= 0f) {
+            // The keeper meets the ball where it passes, or where it would score first.
+            if (!met && (scores || (catchX - p.x) * side <= 0f)) {
                 met = true;
                 contactSec = t;
                 contactPos = p;
             }
         }
-        if (!met) return 0;
-
-        // p is where the ball crosses the goal line; a ball touching the mouth counts.
-        if (Mathf.Abs(p.z - Team.HomeGoal.z) > CSoccerPitch.GoalWidth * 0.5f + radius || p.y > CSoccerPitch.GoalHeight + radius) return 0;
 
         CSoccerParam param = CSingleton<CSoccerParam>.Instance;
         Vector3 diff = contactPos - Pos();

@@ -12,14 +12,22 @@ public class CParticleObject : MonoBehaviour
 	public void Play()
 	{
 		gameObject.SetActive(true);
+		foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
+		{
+			system.Play();
+		}
 	}
 
 	/// <summary>
-	/// Stops emitting. There is nothing to emit here, and the pool takes the effect back at its
-	/// ReserveRecycle, which may already have handed it to another player.
+	/// Stops emitting. The pool takes the effect back at its ReserveRecycle, which may already have
+	/// handed it to another player.
 	/// </summary>
 	public void Stop()
 	{
+		foreach (ParticleSystem system in GetComponentsInChildren<ParticleSystem>(true))
+		{
+			system.Stop();
+		}
 	}
 
 	public void ReserveRecycle()

@@ -67,8 +67,11 @@ public class CProtectGoal : CState<CFieldPlayer>
         {
             return;
         }
-        // CAttack waits for the volley that DoAttack has started.
-        if (player.CanFireBullet() && player.DoAttack(player.ProtectTarget))
+        // Fires only at an opponent within the weapon's reach; CAttack waits for the volley that
+        // DoAttack has started.
+        if (player.CanFireBullet() && player.ProtectTarget != null
+            && (player.ProtectTarget.Pos() - player.Pos()).sqrMagnitude < player.WeaponRangeSqrt
+            && player.DoAttack(player.ProtectTarget))
         {
             player.SetTeamState(CAttack.Instance);
         }

@@ -46,6 +46,9 @@ public static class MatchScene
 		ball.AddComponent<Rigidbody>().drag = 0.85f;
 		ball.AddComponent<SphereCollider>().radius = 0.5f;
 		CSoccerBall soccerBall = ball.AddComponent<CSoccerBall>();
+		soccerBall.FenceSound = Sound("Fence");
+		soccerBall.PlayerSound = Sound("Player");
+		soccerBall.PostSound = Sound("Post");
 		const float depth = 2f;
 		for (int i = 0; i < 2; i++)
 		{
@@ -86,6 +89,9 @@ public static class MatchScene
 			fp.FxDashTrail = Prefabs.Effect("fx_dash_trail");
 			fp.FxPlayerAttacked = Prefabs.Effect("fx_player_attacked");
 			fp.FxPlayerCharging = Prefabs.Effect("fx_player_charging");
+			fp.ChargeSound = Sound("Charge");
+			fp.FireSound = Sound("Fire");
+			fp.JumpSound = Sound("Jump");
 			fp.FxShootCharge = Make("FxShootCharge", player, 0f, 1f, 0f);
 			fp.FxShootCharge.SetActive(false);
 			fp.FxAttackCharge = Make("FxAttackCharge", player, 0f, 1f, 0f);
@@ -139,6 +145,19 @@ public static class MatchScene
 	{
 		player.FxTackleTrace = Make("FxTackleTrace", go);
 		player.FxTacklePrefab = Prefabs.Effect("fx_tackle");
+		player.TackleSound = Sound("Tackle");
+		player.KickSound = new AudioClip[] { Sound("Kick0"), Sound("Kick1") };
+		player.DamageSound = new AudioClip[] { Sound("Damage0"), Sound("Damage1") };
+	}
+
+	/// <summary>
+	/// A blank placeholder for a sound of the scene's audio assets.
+	/// </summary>
+	public static AudioClip Sound(string name)
+	{
+		AudioClip clip = new AudioClip();
+		clip.name = name;
+		return clip;
 	}
 
 	static void BuildUI(CFieldPlayer[] field, CGoalKeeper keeperA)
@@ -155,6 +174,12 @@ public static class MatchScene
 		ui.ResultPanel = Hidden(Make("ResultPanel", u));
 		ui.ResultPanel.AddComponent<CDialog>();
 		ui.FxKickOff = Hidden(Make("FxKickOff", u));
+		ui.KickOffSound = Sound("KickOff");
+		ui.TimeOverSound = Sound("TimeOver");
+		ui.GoalSound = Sound("Goal");
+		ui.GoalWin = Sound("GoalWin");
+		ui.GoalLose = Sound("GoalLose");
+		ui.SuddenDeathClip = Sound("SuddenDeath");
 		ui.FxTimeOver = Hidden(Make("FxTimeOver", u));
 		ui.FxGameGoal = new UIPlayTween[] { Make("FxGameGoal", u).AddComponent<UIPlayTween>() };
 		ui.LabelGameGoal = Hidden(Make("LabelGameGoal", u));

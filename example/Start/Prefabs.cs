@@ -20,6 +20,7 @@ public static class Prefabs
 		{
 			GameObject fx = new GameObject(name);
 			fx.AddComponent<CParticleObject>();
+			fx.AddComponent<ParticleSystem>();
 			if (name == "fx_bullet_destroy")
 			{
 				// A cannon's blast sizes this ring to its stun range.
@@ -116,6 +117,8 @@ public static class Prefabs
 		bullet.Lines = new LineRenderer[0];
 		bullet.FxDestoryPrefab = Effect("fx_bullet_destroy");
 		bullet.FxPlayerPrefab = Effect("fx_bullet_player");
+		bullet.FireSound = MatchScene.Sound("BulletFire");
+		bullet.DestroySound = MatchScene.Sound("BulletDestroy");
 
 		CWeapon weapon = new GameObject(name).AddComponent<CWeapon>();
 		weapon.Bullet = bullet;

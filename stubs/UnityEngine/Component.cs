@@ -15,6 +15,7 @@ namespace UnityEngine
 
 		public T GetComponent<T>() where T : Component { return _gameObject.GetComponent<T>(); }
 		public T GetComponentInChildren<T>() where T : Component { return _gameObject.GetComponentInChildren<T>(); }
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component { return _gameObject.GetComponentsInChildren<T>(includeInactive); }
 		public void SendMessage(string methodName, object value = null) { _gameObject.SendMessage(methodName, value); }
 	}
 

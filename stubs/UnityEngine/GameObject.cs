@@ -80,6 +80,18 @@ namespace UnityEngine
 			return null;
 		}
 
+		/// <summary>Self first, then the children depth first; inactive objects only when asked.</summary>
+		public T[] GetComponentsInChildren<T>(bool includeInactive) where T : Component
+		{
+			List<T> found = new List<T>();
+			if (!includeInactive && !activeInHierarchy) return found.ToArray();
+			foreach (Component c in _components)
+				if (c is T t && !c._destroyed) found.Add(t);
+			foreach (Transform child in _transform._children)
+				found.AddRange(child.gameObject.GetComponentsInChildren<T>(includeInactive));
+			return found.ToArray();
+		}
+
 		public void SetActive(bool value)
 		{
 			if (value == _activeSelf) return;

@@ -1,5 +1,5 @@
-// Engine stand-in: replaces Unity's physics engine with plain motion, a ground plane at y = 0 and
-// enter events for overlapping bounds. No solver: bodies pass through each other.
+// Engine stand-in: replaces Unity's physics engine with plain motion, a ground plane at y = 0 with
+// friction, and enter events for overlapping bounds. No solver: bodies pass through each other.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -7,6 +7,8 @@ namespace UnityEngine
 	public static class Physics
 	{
 		static readonly Vector3 Gravity = new Vector3(0f, -9.81f, 0f);
+		/// <summary>The dynamic friction of the engine's default material.</summary>
+		const float Friction = 0.6f;
 
 		/// <summary>The collider pairs that overlapped at the end of the last step.</summary>
 		static HashSet<(Collider, Collider)> _touching = new HashSet<(Collider, Collider)>();
@@ -32,6 +34,9 @@ namespace UnityEngine
 				{
 					pos.y -= bottom;
 					if (v.y < 0f) v.y = 0f;
+					// A body that slides on the ground loses up to friction times g of its ground speed
+					// each second; a sphere rolls on.
+					if (!(c is SphereCollider)) v -= Vector3.ClampMagnitude(new Vector3(v.x, 0f, v.z), Friction * -Gravity.y * dt);
 				}
 				body.velocity = v;
 				t.position = pos;

@@ -14,6 +14,16 @@ namespace UnityEngine
 
 	public class AudioClip : Object { }
 
+	/// <summary>Plays nothing; keeps the clip, whether it loops and whether it was told to play.</summary>
+	public class AudioSource : Behaviour
+	{
+		public AudioClip clip;
+		public bool loop;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
+	}
+
 	public class Texture : Object { }
 
 	public class Material : Object
@@ -34,6 +44,9 @@ namespace UnityEngine
 	public class ParticleSystem : Component
 	{
 		public float startSize = 1f;
+		public bool isPlaying { get; private set; }
+		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 		public void Clear() { }
 	}
 

@@ -52,7 +52,7 @@ public class FieldPlayerTests : SceneTest
 	}
 
 	[Fact]
-	public void HumanMovesWithTheAxis()
+	public void HumanMovesWithTheAxisAndComesToRestOnceItIsReleased()
 	{
 		Start(new MatchOptions { HumanA = true });
 		CFieldPlayer a = Field(0);
@@ -62,6 +62,12 @@ public class FieldPlayerTests : SceneTest
 
 		Assert.Equal("CHumanControl", a.GetStateName());
 		Assert.True(a.Pos().x > x + 2f);
+
+		Input.SetAxis("Horizontal", 0f);
+		Host.Run(1.5f);
+		x = a.Pos().x;
+		Host.Run(0.5f);
+		Assert.Equal(x, a.Pos().x, 2);
 	}
 
 	[Fact]
@@ -132,6 +138,29 @@ public class FieldPlayerTests : SceneTest
 		Host.Run(1f, () => top = Mathf.Max(top, a.Pos().y));
 
 		Assert.True(top > 0.3f);
+	}
+
+	[Fact]
+	public void ComputerFiresOnlyAtAnOpponentWithinItsWeaponsReach()
+	{
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		b.transform.position = new Vector3(20, 0, 10);
+		GiveBall(a);
+		b.transform.position = a.Pos() + new Vector3(Mathf.Sqrt(b.WeaponRangeSqrt) + 4f, 0, 0);
+		b.transform.rotation = Quaternion.LookRotation(new Vector3(-1, 0, 0));
+		b.MP = 100f;
+		bool fired = false;
+		Host.Run(0.3f, () => fired |= b.IsFiring());
+		Assert.Equal("CProtectGoal", b.GetStateName());
+		Assert.False(fired);
+
+		// Within reach, but out of tackle reach of the ball.
+		b.transform.position = a.Pos() + new Vector3(9f, 0, 0);
+		b.transform.rotation = Quaternion.LookRotation(new Vector3(-1, 0, 0));
+		Host.Run(0.3f, () => fired |= b.IsFiring());
+		Assert.True(fired);
 	}
 
 	[Fact]

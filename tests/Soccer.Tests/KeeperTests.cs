@@ -41,6 +41,48 @@ public class KeeperTests : SceneTest
 	}
 
 	[Fact]
+	public void ShotPastThePostThatWouldScoreIsAnsweredWithinReach()
+	{
+		Start(new MatchOptions { HumanA = true, HumanB = true });
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[1].Players[0];
+		float goalX = Pitch._team[1].HomeGoal.x;
+		keeper.transform.position = new Vector3(goalX - 0.5f, 0, 4f);
+		// The centre crosses the line 5.4 from the middle, wide of the post; the side of the ball
+		// then touches the goal box behind the line.
+		Vector3 from = new Vector3(goalX - 10f, 0.3f, 7.4f);
+		Vector3 kick = new Vector3(25f, 0f, -5f);
+		float sec;
+		Vector3 pos;
+		Assert.InRange(keeper.NeedCatchBall(from, kick, out sec, out pos), 1, 2);
+
+		keeper.gameObject.SetActive(false);
+		Pitch.BallPlayer = null;
+		Ball.transform.position = from;
+		Ball.Kick(kick);
+		RunUntil(() => !Pitch.GameOn, 2f);
+		Assert.Equal(1, CPlayerSetting.Instance.Statics[0, 0]);
+	}
+
+	[Fact]
+	public void SpeedCapIsFullAgainOnceTheBallCaughtInADiveLeavesTheHands()
+	{
+		Start(new MatchOptions { HumanA = true, HumanB = true });
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[0].Players[0];
+		Pitch.BallPlayer = keeper;
+		keeper.SetIndividualState(CCatchBallJump.Instance);
+		Host.Step();
+		Assert.NotEqual("CCatchBallJump", keeper.GetStateName());
+		Pitch.BallPlayer = null;
+		Host.Step();
+
+		// No force drives the keeper, so one step leaves the capped speed less the ground's friction.
+		keeper.StopAll();
+		keeper.rigidbody.velocity = new Vector3(0, 0, 10f);
+		Host.Step();
+		Assert.True(keeper.rigidbody.velocity.magnitude > keeper.GetMaxSpeed() * 0.9f);
+	}
+
+	[Fact]
 	public void KeeperHoldingTheBallPassesToItsFieldPlayer()
 	{
 		Start(new MatchOptions { HumanA = true });

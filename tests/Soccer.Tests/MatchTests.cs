@@ -48,6 +48,18 @@ public class MatchTests : SceneTest
 	}
 
 	[Fact]
+	public void KickOffSoundPlaysOnTheSourceOfItsKey()
+	{
+		MatchScene.Build(new MatchOptions());
+		RunUntil(() => Pitch.GameUI.FxKickOff.activeSelf, 12f);
+
+		AudioSource source = CSingleton<CAudioMgr>.Instance.GetComponent<AudioSource>();
+		Assert.Same(Pitch.GameUI.KickOffSound, source.clip);
+		Assert.True(source.isPlaying);
+		Assert.False(source.loop);
+	}
+
+	[Fact]
 	public void TimeOverWithUnequalScoresEndsInWinForTheSideAhead()
 	{
 		Start(new MatchOptions { MatchTime = 60f, Seed = 1 });

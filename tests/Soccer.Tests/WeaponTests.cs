@@ -73,6 +73,12 @@ public class WeaponTests : SceneTest
 		Assert.Equal(CStun.Instance, b.GetFSM().CurrentState);
 		Assert.NotEqual<CPlayerBase>(b, Pitch.BallPlayer);
 		Assert.Equal(1, CPlayerSetting.Instance.Statics[0, 2]);
+
+		// The stun's effect plays while it lasts and stops with it.
+		ParticleSystem effect = Object.FindObjectsOfType(typeof(ParticleSystem)).Cast<ParticleSystem>().Single(p => p.transform.parent == b.transform);
+		Assert.True(effect.isPlaying);
+		RunUntil(() => !b.IsStun(), 5f);
+		Assert.False(effect.isPlaying);
 	}
 
 	[Fact]
