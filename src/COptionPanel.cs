@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// The pause dialog: its buttons take their labels from localization keys, and its options are
-/// kept in the user data.
+/// kept in the player settings.
 /// </summary>
 public class COptionPanel : CDialog
 {
@@ -22,8 +22,8 @@ public class COptionPanel : CDialog
 	}
 
 	/// <summary>
-	/// The "ButtonSize" slider, when the panel has one, shows the saved button size when the panel
-	/// opens and gives it back on Save.
+	/// The "ButtonSize" slider, the "LeftHanded" toggle and the "Button1".."Button3" toggles, when the
+	/// panel has them, show the saved options when the panel opens and give them back on Save.
 	/// </summary>
 	void OnEnable()
 	{
@@ -31,6 +31,19 @@ public class COptionPanel : CDialog
 		if (t != null)
 		{
 			t.GetComponent<UISlider>().value = CMonoSingleton<CPlayerSetting>.Instance.UserData.ButtonSize;
+		}
+		t = transform.FindChild("LeftHanded");
+		if (t != null)
+		{
+			t.GetComponent<UIToggle>().value = CMonoSingleton<CPlayerSetting>.Instance.UserData.isLeftHanded;
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			t = transform.FindChild("Button" + (i + 1));
+			if (t != null)
+			{
+				t.GetComponent<UIToggle>().value = CMonoSingleton<CPlayerSetting>.Instance.ButtonEnable[i];
+			}
 		}
 	}
 
@@ -40,6 +53,19 @@ public class COptionPanel : CDialog
 		if (t != null)
 		{
 			CMonoSingleton<CPlayerSetting>.Instance.UserData.ButtonSize = t.GetComponent<UISlider>().value;
+		}
+		t = transform.FindChild("LeftHanded");
+		if (t != null)
+		{
+			CMonoSingleton<CPlayerSetting>.Instance.UserData.isLeftHanded = t.GetComponent<UIToggle>().value;
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			t = transform.FindChild("Button" + (i + 1));
+			if (t != null)
+			{
+				CMonoSingleton<CPlayerSetting>.Instance.ButtonEnable[i] = t.GetComponent<UIToggle>().value;
+			}
 		}
 	}
 }

@@ -152,12 +152,23 @@ public static class MatchScene
 		Label("Label", Make("ButtonOk", ui.OptionPanel));
 		Label("Label", Make("ButtonCancel", ui.OptionPanel));
 		Make("ButtonSize", ui.OptionPanel).AddComponent<UISlider>();
+		Make("LeftHanded", ui.OptionPanel).AddComponent<UIToggle>();
+		for (int j = 1; j <= 3; j++)
+		{
+			Make("Button" + j, ui.OptionPanel).AddComponent<UIToggle>();
+		}
 		ui.ResultPanel = Hidden(Make("ResultPanel", u));
 		ui.ResultPanel.AddComponent<CDialog>();
 		ui.FxKickOff = Hidden(Make("FxKickOff", u));
 		ui.FxTimeOver = Hidden(Make("FxTimeOver", u));
-		ui.FxGameGoal = new UIPlayTween[] { Make("FxGameGoal", u).AddComponent<UIPlayTween>() };
 		ui.LabelGameGoal = Hidden(Make("LabelGameGoal", u));
+		// The goal effect shows the goal label and, once played, has CGameUI hide it.
+		UIPlayTween goal = Make("FxGameGoal", u).AddComponent<UIPlayTween>();
+		goal.tweenTarget = ui.LabelGameGoal;
+		goal.eventReceiver = u;
+		goal.callWhenFinished = "endGameGoal";
+		goal.duration = 2f;
+		ui.FxGameGoal = new UIPlayTween[] { goal };
 		ui.FxSuddenDeath = Hidden(Make("FxSuddenDeath", u));
 		ui.SuddenDeathBoard = Hidden(Make("SuddenDeathBoard", u));
 		ui.TimeBoard = Make("TimeBoard", u);

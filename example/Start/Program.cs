@@ -117,6 +117,11 @@ public static class Program
 			case "call": typeof(CGameUI).GetMethod(cmd[2], BindingFlags.Instance | BindingFlags.Public).Invoke(ui, null); break;
 			case "ok": OpenDialog()?.OnClickOk(); break;
 			case "cancel": OpenDialog()?.OnClickCancel(); break;
+			case "set":
+				Transform control = OpenDialog().transform.FindChild(cmd[2]);
+				if (control.GetComponent<UISlider>() != null) control.GetComponent<UISlider>().value = float.Parse(cmd[3], Inv);
+				else control.GetComponent<UIToggle>().value = cmd[3] == "1";
+				break;
 			default: throw new InvalidDataException("unknown input command: " + string.Join(" ", cmd));
 		}
 	}
@@ -135,6 +140,7 @@ public static class Program
 		List<string> shown = new List<string>();
 		if (ui.FxKickOff.activeSelf) shown.Add("kickoff");
 		if (CGameUI.GoalCamera != null && CGameUI.GoalCamera.enabled) shown.Add("goal");
+		if (ui.LabelGameGoal.activeSelf) shown.Add("goallabel");
 		if (CGameUI.JumpCamera != null && CGameUI.JumpCamera.enabled) shown.Add("jumpcam");
 		if (ui.FxTimeOver.activeSelf) shown.Add("timeover");
 		if (ui.FxSuddenDeath.activeSelf) shown.Add("suddendeath");
@@ -158,6 +164,7 @@ public static class Program
 		}
 		string buttons = string.Join("/", Enumerable.Range(1, 3).Select(j => ChildLabel(Stick(ui).gameObject, "Player1/Button" + j + "/Label")));
 		if (buttons != "//") shown.Add("buttons[" + buttons + "]");
+		if (pitch.IsSingleGame()) shown.Add(Controls(ui));
 		string players = string.Join(" ", pitch._team.Select(t =>
 			t.name + ":" + t.GetFSM().CurrentState + "(" + string.Join(",", t.Players.Select(p => p.name + "=" + p.GetStateName())) + ")"));
 		return string.Format("{0} {1} {2}-{3} {4} | {5} | ball={6} | {7}",
@@ -176,6 +183,19 @@ public static class Program
 		string fills = string.Join("/", Enumerable.Range(1, 3).Select(j => Stick(ui).FindChild("Player1/Button" + j).GetComponent<UISprite>().fillAmount.ToString("F2", Inv)));
 		string gauges = string.Join("/", new[] { ui.TackleGuage, ui.FireGuage, ui.JumpGuage }.Select(g => g.Count(c => c.activeSelf)));
 		return mp + " fill " + fills + " gauge " + gauges;
+	}
+
+	/// <summary>
+	/// The on-screen controls: the joystick in use (Joystick[0] right-handed, [1] left-handed), the
+	/// buttons that show, and the first button's anchor offsets (left, bottom, right, top).
+	/// </summary>
+	static string Controls(CGameUI ui)
+	{
+		Transform stick = Stick(ui);
+		UIWidget first = stick.FindChild("Player1/Button1").GetComponent<UIWidget>();
+		return string.Format("joystick[{0} buttons {1} button1 {2},{3},{4},{5}]", stick == ui.Joystick[0] ? "right" : "left",
+			string.Concat(Enumerable.Range(1, 3).Where(j => stick.FindChild("Player1/Button" + j).gameObject.activeSelf)),
+			first.leftAnchor.absolute, first.bottomAnchor.absolute, first.rightAnchor.absolute, first.topAnchor.absolute);
 	}
 
 	static Transform Stick(CGameUI ui)

@@ -1,16 +1,17 @@
-// Plug-in stand-in: replaces the NGUI widgets, tween trigger and localization the game calls.
-// Nothing is drawn; the widgets hold what the screen would show.
+// Plug-in stand-in: replaces the NGUI widgets, toggles, tween trigger and localization the game
+// calls. Nothing is drawn; the widgets hold what the screen would show.
 using System.Collections.Generic;
 using System.Text.Json;
 using UnityEngine;
 
 public class UIWidget : MonoBehaviour
 {
-	/// <summary>One side's anchor: a point at `relative` of the target's side.</summary>
+	/// <summary>One side's anchor: `absolute` pixels off `relative` of the target's side.</summary>
 	public class AnchorPoint
 	{
 		public Transform target;
 		public float relative;
+		public int absolute;
 
 		public AnchorPoint(float relative) { this.relative = relative; }
 	}
@@ -20,7 +21,7 @@ public class UIWidget : MonoBehaviour
 	public AnchorPoint bottomAnchor = new AnchorPoint(0f);
 	public AnchorPoint topAnchor = new AnchorPoint(1f);
 
-	/// <summary>Anchors all four sides to go; with no layout here the pixel offsets move nothing.</summary>
+	/// <summary>Anchors all four sides to go's edges, each side the given pixels off its edge.</summary>
 	public void SetAnchor(GameObject go, int left, int bottom, int right, int top)
 	{
 		Transform t = go != null ? go.transform : null;
@@ -29,6 +30,10 @@ public class UIWidget : MonoBehaviour
 		rightAnchor.relative = 1f;
 		bottomAnchor.relative = 0f;
 		topAnchor.relative = 1f;
+		leftAnchor.absolute = left;
+		bottomAnchor.absolute = bottom;
+		rightAnchor.absolute = right;
+		topAnchor.absolute = top;
 		ResetAnchors();
 	}
 
@@ -54,11 +59,34 @@ public class UISlider : MonoBehaviour
 	public float value = 1f;
 }
 
-/// <summary>Starts the tweens of an effect; nothing animates here.</summary>
+public class UIToggle : MonoBehaviour
+{
+	public bool value;
+}
+
+/// <summary>
+/// Plays an effect's tween; nothing animates here. Forward play shows the tween target and, once
+/// the tween's duration has run, calls callWhenFinished on eventReceiver, when it has one.
+/// </summary>
 public class UIPlayTween : MonoBehaviour
 {
+	public GameObject tweenTarget;
+	public GameObject eventReceiver;
+	public string callWhenFinished;
+	public float duration;
+
 	public void Play(bool forward)
 	{
+		if (forward)
+		{
+			if (tweenTarget != null) tweenTarget.SetActive(true);
+			if (eventReceiver != null) Invoke("finish", duration);
+		}
+	}
+
+	void finish()
+	{
+		eventReceiver.SendMessage(callWhenFinished);
 	}
 }
 

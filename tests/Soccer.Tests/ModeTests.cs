@@ -200,6 +200,44 @@ public class ModeTests : SceneTest
 	}
 
 	[Fact]
+	public void GoalEffectShowsTheGoalLabelUntilItHasPlayed()
+	{
+		Start(new MatchOptions { Seed = 1 });
+		Goal(1);
+		RunUntil(() => UI.LabelGameGoal.activeSelf, 3f);
+		float shown = Time.time;
+		RunUntil(() => !UI.LabelGameGoal.activeSelf, 5f);
+		Assert.Equal(UI.FxGameGoal[0].duration, Time.time - shown, 1);
+	}
+
+	[Fact]
+	public void FirstButtonIsAnchoredByTheButtonSizeAtTheRightEdge()
+	{
+		MatchScene.Build(new MatchOptions { HumanA = true });
+		UIWidget.AnchorPoint[] anchors = { ButtonSprite(1).leftAnchor, ButtonSprite(1).bottomAnchor, ButtonSprite(1).rightAnchor, ButtonSprite(1).topAnchor };
+		Assert.Equal(new[] { -200, 10, -10, 200 }, anchors.Select(a => a.absolute));
+	}
+
+	[Fact]
+	public void PauseOptionsSwitchToTheLeftHandedJoystickAndHideAButton()
+	{
+		Start(new MatchOptions { HumanA = true, Seed = 1 });
+		UI.OnButtonPauseUp();
+		Transform option = UI.OptionPanel.transform;
+		Assert.True(option.FindChild("Button3").GetComponent<UIToggle>().value);
+		option.FindChild("LeftHanded").GetComponent<UIToggle>().value = true;
+		option.FindChild("Button3").GetComponent<UIToggle>().value = false;
+		option.GetComponent<COptionPanel>().OnClickOk();
+
+		Assert.False(UI.Joystick[0].gameObject.activeSelf);
+		Assert.True(UI.Joystick[1].gameObject.activeSelf);
+		Assert.True(UI.Joystick[1].FindChild("Player1/Button2").gameObject.activeSelf);
+		Assert.False(UI.Joystick[1].FindChild("Player1/Button3").gameObject.activeSelf);
+		UI.OnButtonPauseUp();
+		Assert.True(option.FindChild("LeftHanded").GetComponent<UIToggle>().value);
+	}
+
+	[Fact]
 	public void ButtonTipStopsTimeUntilDismissedThenLabelsFollowTheBall()
 	{
 		MatchScene.Build(new MatchOptions { HumanA = true, HideButtonTip = false, Seed = 1 });
