@@ -85,7 +85,45 @@ public static class Prefabs
 		homing.Bullet.StunTime = 2f;
 		homing.Bullet.stunAnimation = StunAnimation.Drunk;
 
-		foreach (CWeapon weapon in new CWeapon[] { shotgun, cannon, homing })
+		// A bolt held from the hand while the fire animation loops: the bullet stays attached to the
+		// shooter, drawn by a line and a lightning bolt, and shocks the player it reaches.
+		CWeapon lightning = Weapon("04_Lightning", 0.2f);
+		lightning.Range = 6f;
+		lightning.FireMP = 35f;
+		lightning.AIFireMP = 50f;
+		lightning.AttackAngle = 15f;
+		lightning.AnimationName = "Lightning";
+		lightning.AnimationType = FireType.Loop;
+		lightning.Bullet.Life = 0.6f;
+		lightning.Bullet.IsAttach = true;
+		lightning.Bullet.IsMeshStatic = true;
+		lightning.Bullet.StunType = StunTypeEnum.World;
+		lightning.Bullet.StunTime = 1.5f;
+		lightning.Bullet.stunAnimation = StunAnimation.Drunk;
+		lightning.Bullet.Lines = new LineRenderer[] { lightning.Bullet.gameObject.AddComponent<LineRenderer>() };
+		GameObject bolt = new GameObject("Bolt");
+		bolt.transform.parent = lightning.Bullet.transform;
+		bolt.AddComponent<Lightning>();
+
+		// A slow orb that passes through players and pulls the ones it stuns after it.
+		CWeapon blackHole = Weapon("05_BlackHole", 0.4f);
+		blackHole.Range = 7f;
+		blackHole.FireMP = 40f;
+		blackHole.AIFireMP = 60f;
+		blackHole.AttackAngle = 15f;
+		blackHole.AnimationName = "BlackHole";
+		blackHole.AnimationType = FireType.Single;
+		blackHole.Delay = 0.3f;
+		blackHole.TargetDistance = 1f;
+		blackHole.Bullet.Life = 1.5f;
+		blackHole.Bullet.TriggerType = CBullet.TriggerTypeEnum.None;
+		blackHole.Bullet.StunType = StunTypeEnum.BlackHole;
+		blackHole.Bullet.StunTime = 1.5f;
+		// Its length is the pull's speed.
+		blackHole.Bullet.StunForce = new Vector3(0f, 0f, 5f);
+		blackHole.Bullet.stunAnimation = StunAnimation.Falling;
+
+		foreach (CWeapon weapon in new CWeapon[] { shotgun, cannon, homing, lightning, blackHole })
 		{
 			Host.RegisterPrefab("Bullet/" + weapon.name, weapon.Bullet.gameObject);
 			Host.RegisterPrefab("Weapon/" + weapon.name, weapon.gameObject);

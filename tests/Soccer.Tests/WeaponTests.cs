@@ -88,4 +88,43 @@ public class WeaponTests : SceneTest
 		CBullet bullet = Flying(b).Single();
 		Assert.True(bullet.transform.position.x > b.Pos().x + 1f);
 	}
+
+	[Fact]
+	public void AttachedBoltHoldsTheLoopingFireOnTheShooterUntilItHits()
+	{
+		Start(new MatchOptions { NationA = "ita", HumanA = true, HumanB = true });
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		b.transform.position = a.Pos() + a.transform.forward * 4f;
+		a.MP = 100f;
+		a.FireBullet();
+		Host.Step();
+
+		CBullet bolt = Flying(a).Single();
+		Assert.Same(a.transform, bolt.transform.parent);
+		Assert.True(a.IsBulletAttached());
+		Assert.True(a.IsInvoking("EndFireAnimation"));
+		Assert.True(bolt.Bolt.gameObject.activeSelf);
+		RunUntil(() => b.IsStun(), 0.5f);
+		Assert.False(a.IsBulletAttached());
+		Assert.False(bolt.Bolt.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void BlackHolePullsTheStunnedOpponentAfterTheBullet()
+	{
+		Start(new MatchOptions { NationA = "esp", HumanA = true, HumanB = true });
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		b.transform.position = a.Pos() + a.transform.forward * 3f;
+		a.MP = 100f;
+		a.FireBullet();
+		RunUntil(() => b.IsStun(), 1f);
+
+		CBullet hole = Flying(a).Single();
+		Vector3 start = b.Pos();
+		Host.Run(0.5f);
+		Assert.True(b.IsStun());
+		Assert.True(Vector3.Dot(b.Pos() - start, hole.rigidbody.velocity.normalized) > 1.5f);
+	}
 }
