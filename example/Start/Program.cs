@@ -13,6 +13,17 @@ using UnityEngine;
 public static class Program
 {
 	static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
+	const string Usage = "usage: Start [--mode arcade|survival] [--league N] [--stage N] [--a NATION] [--b NATION] [--human-a] [--human-b] [--time SECONDS] [--seconds SECONDS] [--seed N] [--tip] [--input FILE]";
+	/// <summary>
+	/// The input script's commands and their arguments: k a key, n a number, h a public CGameUI
+	/// handler, s any name.
+	/// </summary>
+	static readonly Dictionary<string, string> Commands = new Dictionary<string, string>
+	{
+		{ "keydown", "k" }, { "keyup", "k" }, { "axis", "sn" }, { "joystick", "nn" }, { "joystickend", "" }, { "call", "h" }, { "ok", "" }, { "cancel", "" },
+	};
+	/// <summary>The dialogs open, in the order they opened: the last is on top.</summary>
+	static readonly List<CDialog> Opened = new List<CDialog>();
 
 	public static int Main(string[] args)
 	{
@@ -35,10 +46,12 @@ public static class Program
 				case "--seed": options.Seed = int.Parse(args[++i]); break;
 				case "--tip": options.HideButtonTip = false; break;
 				case "--input": input = args[++i]; break;
-				default:
-					Console.Error.WriteLine("usage: Start [--mode arcade|survival] [--league N] [--stage N] [--a NATION] [--b NATION] [--human-a] [--human-b] [--time SECONDS] [--seconds SECONDS] [--seed N] [--tip] [--input FILE]");
-					return 2;
+				default: return Refuse("unknown option: " + args[i]);
 			}
+		}
+		foreach (string nation in new[] { options.NationA, options.NationB })
+		{
+			if (nation != "" && CPlayerSetting.FindCharacter(nation) == null) return Refuse("unknown nation: " + nation);
 		}
 		if (seconds < 0f)
 		{
@@ -53,6 +66,7 @@ public static class Program
 				if (text.Length > 0)
 				{
 					script.Add(text.Split((char[])null, StringSplitOptions.RemoveEmptyEntries));
+					if (!Known(script.Last())) return Refuse("unknown input line: " + text);
 				}
 			}
 			script = script.OrderBy(line => float.Parse(line[0], Inv)).ToList();
@@ -71,11 +85,12 @@ public static class Program
 			}
 			Host.Step();
 			now += Host.FrameTime;
-			// The scene's kick-off effect calls HideKickOff when it has played.
+			OpenDialog();
+			// The scene's kick-off effect calls HideKickOff when it has played, in game time.
 			if (ui.FxKickOff.activeSelf)
 			{
-				if (kickOffShown < 0f) kickOffShown = now;
-				else if (now - kickOffShown >= 1.5f) { ui.HideKickOff(); kickOffShown = -1f; }
+				if (kickOffShown < 0f) kickOffShown = Time.time;
+				else if (Time.time - kickOffShown >= 1.5f) { ui.HideKickOff(); kickOffShown = -1f; }
 			}
 			if (Host.LoadedLevel != null)
 			{
@@ -104,6 +119,31 @@ public static class Program
 			s[0, 0], s[0, 1], s[0, 2], s[0, 3], s[0, 4], s[1, 0], s[1, 1], s[1, 2], s[1, 3], s[1, 4]);
 	}
 
+	static int Refuse(string what)
+	{
+		Console.Error.WriteLine(what);
+		Console.Error.WriteLine(Usage);
+		return 2;
+	}
+
+	/// <summary>
+	/// A script line that the start knows: a time, a known command and its arguments.
+	/// </summary>
+	static bool Known(string[] line)
+	{
+		string kinds;
+		return line.Length >= 2 && Commands.TryGetValue(line[1], out kinds) && line.Length == kinds.Length + 2
+			&& ("n" + kinds).Zip(line.Take(1).Concat(line.Skip(2)), (kind, arg) =>
+				kind == 'k' ? Enum.IsDefined(typeof(KeyCode), arg)
+				: kind == 'n' ? float.TryParse(arg, NumberStyles.Float, Inv, out _)
+				: kind != 'h' || Handler(arg) != null).All(ok => ok);
+	}
+
+	static MethodInfo Handler(string name)
+	{
+		return typeof(CGameUI).GetMethod(name, BindingFlags.Instance | BindingFlags.Public, null, Type.EmptyTypes, null);
+	}
+
 	static void Apply(CGameUI ui, string[] cmd)
 	{
 		EasyJoystick joystick = Stick(ui).FindChild("Player1/MoveTurn").GetComponent<EasyJoystick>();
@@ -114,16 +154,21 @@ public static class Program
 			case "axis": Input.SetAxis(cmd[2], float.Parse(cmd[3], Inv)); break;
 			case "joystick": joystick.Touch(new Vector2(float.Parse(cmd[2], Inv), float.Parse(cmd[3], Inv))); break;
 			case "joystickend": joystick.Release(); break;
-			case "call": typeof(CGameUI).GetMethod(cmd[2], BindingFlags.Instance | BindingFlags.Public).Invoke(ui, null); break;
+			case "call": Handler(cmd[2]).Invoke(ui, null); break;
 			case "ok": OpenDialog()?.OnClickOk(); break;
 			case "cancel": OpenDialog()?.OnClickCancel(); break;
 			default: throw new InvalidDataException("unknown input command: " + string.Join(" ", cmd));
 		}
 	}
 
+	/// <summary>
+	/// The dialog on top, the one opened last; the start calls it each frame to keep the order.
+	/// </summary>
 	static CDialog OpenDialog()
 	{
-		return UnityEngine.Object.FindObjectsOfType(typeof(CDialog)).Cast<CDialog>().LastOrDefault(d => d.gameObject.activeInHierarchy);
+		Opened.RemoveAll(d => !d || !d.gameObject.activeInHierarchy);
+		Opened.AddRange(UnityEngine.Object.FindObjectsOfType(typeof(CDialog)).Cast<CDialog>().Except(Opened));
+		return Opened.LastOrDefault();
 	}
 
 	/// <summary>

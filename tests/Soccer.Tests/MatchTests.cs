@@ -1,10 +1,12 @@
+using System;
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static TestScene;
 
 /// <summary>
 /// The match as the start builds it: played to the result dialog, goals and the next kick-off, the
-/// end of time, and the possession rule the play rests on.
+/// end of time, the possession rule the play rests on, and the start's own loop and input.
 /// </summary>
 public class MatchTests : SceneTest
 {
@@ -105,5 +107,46 @@ public class MatchTests : SceneTest
 		CPlayerBase owner = b;
 		Host.Run(0.3f, () => { if (Pitch.BallPlayer != owner) { changes++; owner = Pitch.BallPlayer; } });
 		Assert.True(changes <= 1, changes + " changes of owner");
+	}
+
+	[Fact]
+	public void KickOffBannerStandsStillUnderThePauseDialog()
+	{
+		Assert.Equal(0, RunStart("9", "5.5 call OnButtonPauseUp"));
+		Assert.True(Pitch.GameUI.FxKickOff.activeSelf);
+		Assert.Equal(0f, Time.timeScale);
+	}
+
+	[Fact]
+	public void OkPressesTheDialogOpenedLast()
+	{
+		Assert.Equal(0, RunStart("7.5", "6.0 call ShowResult", "6.5 call OnButtonPauseUp", "7.0 ok"));
+		Assert.Null(Host.LoadedLevel);
+		Assert.True(Pitch.GameUI.ResultPanel.activeSelf);
+		Assert.False(Pitch.GameUI.OptionPanel.activeSelf);
+	}
+
+	[Fact]
+	public void StartRefusesAnUnknownNationOrInputLineBeforeBuildingTheScene()
+	{
+		StringWriter error = new StringWriter();
+		Console.SetError(error);
+		Assert.Equal(2, Program.Main(new[] { "--b", "Kor" }));
+		Assert.Equal(2, RunStart("1", "5 call OnButtonPause"));
+		Assert.StartsWith("unknown nation: Kor" + Environment.NewLine + "usage:", error.ToString());
+		Assert.Contains("unknown input line: 5 call OnButtonPause", error.ToString());
+	}
+
+	/// <summary>
+	/// Runs the start on a 30 s match for the given seconds with these input lines; its printout is dropped.
+	/// </summary>
+	static int RunStart(string seconds, params string[] lines)
+	{
+		string input = Path.GetTempFileName();
+		File.WriteAllLines(input, lines);
+		Console.SetOut(TextWriter.Null);
+		int code = Program.Main(new[] { "--time", "30", "--seconds", seconds, "--input", input });
+		File.Delete(input);
+		return code;
 	}
 }
