@@ -21,6 +21,7 @@ public static class Program
 	static readonly Dictionary<string, string> Commands = new Dictionary<string, string>
 	{
 		{ "keydown", "k" }, { "keyup", "k" }, { "axis", "sn" }, { "joystick", "nn" }, { "joystickend", "" }, { "call", "h" }, { "ok", "" }, { "cancel", "" },
+		{ "set", "sn" },
 	};
 	/// <summary>The dialogs open, in the order they opened: the last is on top.</summary>
 	static readonly List<CDialog> Opened = new List<CDialog>();
@@ -158,7 +159,9 @@ public static class Program
 			case "ok": OpenDialog()?.OnClickOk(); break;
 			case "cancel": OpenDialog()?.OnClickCancel(); break;
 			case "set":
-				Transform control = OpenDialog().transform.FindChild(cmd[2]);
+				// As ok and cancel, nothing without an open dialog that holds the control.
+				Transform control = OpenDialog()?.transform.FindChild(cmd[2]);
+				if (control == null) break;
 				if (control.GetComponent<UISlider>() != null) control.GetComponent<UISlider>().value = float.Parse(cmd[3], Inv);
 				else control.GetComponent<UIToggle>().value = cmd[3] == "1";
 				break;
