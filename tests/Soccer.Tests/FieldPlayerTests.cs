@@ -3,8 +3,9 @@ using Xunit;
 using static TestScene;
 
 /// <summary>
-/// The field player's states: the computer's dribble and shot, the human's input and the hand-back
-/// from CAttack after a volley.
+/// The field player's states: the computer's dribble and shot, its tackle, volley, cover and
+/// retreat against the holder, its move to support, the human's input and the hand-back from
+/// CAttack after a volley.
 /// </summary>
 public class FieldPlayerTests : SceneTest
 {
@@ -21,6 +22,39 @@ public class FieldPlayerTests : SceneTest
 			Host.Step();
 		}
 		Assert.Same(player, Pitch.BallPlayer);
+	}
+
+	/// <summary>
+	/// Gives the human A the ball, facing that way, and sets the computer B, its MP kept full,
+	/// that far along x from A, facing A. B has no MP while A takes the ball, so it does not fire early.
+	/// </summary>
+	static CFieldPlayer Defender(Vector3 facing, float distance)
+	{
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		int[] mp = CSingleton<CPlayerSetting>.Instance.MPIncreaseType;
+		mp[1] = 1;
+		a.transform.rotation = Quaternion.LookRotation(facing);
+		GiveBall(a);
+		mp[1] = 2;
+		b.transform.position = a.Pos() + new Vector3(distance, 0, 0);
+		b.transform.rotation = Quaternion.LookRotation(new Vector3(-1, 0, 0));
+		return b;
+	}
+
+	/// <summary>
+	/// The keeper of that team takes the ball; returns how much farther from it the computer B,
+	/// from rest, stands 0.8 s later.
+	/// </summary>
+	static float KeeperHolds(int team)
+	{
+		CPlayerBase keeper = Pitch._team[team].Players[0];
+		Field(1).rigidbody.velocity = Vector3.zero;
+		Pitch.BallPlayer = keeper;
+		float before = (Field(1).Pos() - keeper.Pos()).magnitude;
+		Host.Run(0.8f);
+		return (Field(1).Pos() - keeper.Pos()).magnitude - before;
 	}
 
 	static void Press(KeyCode key)
@@ -161,5 +195,87 @@ public class FieldPlayerTests : SceneTest
 		}
 		Assert.False(a.IsFiring());
 		Assert.Equal("CProtectGoal", a.GetStateName());
+	}
+
+	[Fact]
+	public void ComputerTacklesTheHolderInReach()
+	{
+		CFieldPlayer b = Defender(Vector3.right, 2.2f);
+		RunUntil(() => b.IsTackle(), 0.3f);
+	}
+
+	[Fact]
+	public void ComputerFiresAtTheHolderWithinItsWeaponsReach()
+	{
+		// The ball lies 18 degrees off B's facing, too far round for a tackle.
+		CFieldPlayer b = Defender(Vector3.forward, 3f);
+		RunUntil(() => b.IsFiring(), 0.3f);
+	}
+
+	[Fact]
+	public void ComputerCoversItsGoalFromTheHolder()
+	{
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer b = Field(1);
+		// No MP, so B neither tackles nor fires.
+		CSingleton<CPlayerSetting>.Instance.MPIncreaseType[1] = 1;
+		Field(0).transform.position = new Vector3(0, 0, 8);
+		GiveBall(Field(0));
+		b.transform.position = new Vector3(10, 0, -8);
+		b.rigidbody.velocity = Vector3.zero;
+		Vector3 cover = Ball.Pos() + (Pitch._team[1].HomeGoal - Ball.Pos()).normalized * CSingleton<CSoccerParam>.Instance.InterposeDist;
+		float far = (cover - b.Pos()).magnitude;
+		Host.Run(1f);
+
+		Assert.True((cover - b.Pos()).magnitude < far - 2f);
+	}
+
+	[Fact]
+	public void ComputerFallsBackFromTheOpposingKeeperHoldingTheBall()
+	{
+		Start(new MatchOptions { HumanA = true });
+		Field(1).transform.position = Pitch._team[0].Players[0].Pos() + new Vector3(2, 0, 0);
+
+		Assert.True(KeeperHolds(0) > 1f);
+	}
+
+	[Fact]
+	public void ComputerMovesToASupportSpotWhenItsKeeperHoldsTheBall()
+	{
+		Start(new MatchOptions { HumanA = true });
+		Field(1).transform.position = new Vector3(10, 0, 0);
+
+		Assert.True(KeeperHolds(1) > 1f);
+	}
+
+	[Fact]
+	public void ComputerDribblesAroundAnOpponentInItsWay()
+	{
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		a.transform.position = Vector3.zero;
+		a.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		b.transform.position = new Vector3(14, 0, 0);
+		b.transform.rotation = Quaternion.LookRotation(new Vector3(-1, 0, 0));
+		GiveBall(b);
+		float side = 0f;
+		Host.Run(1.5f, () => side = Mathf.Max(side, Mathf.Abs(b.Pos().z)));
+
+		Assert.True(side > 2f, "off the line by " + side);
+	}
+
+	[Fact]
+	public void HumanMovesWithTheJoystick()
+	{
+		Start(new MatchOptions { HumanA = true });
+		CFieldPlayer a = Field(0);
+		EasyJoystick stick = Pitch.GameUI.Joystick[0].FindChild("Player1/MoveTurn").GetComponent<EasyJoystick>();
+		float x = a.Pos().x;
+		stick.Touch(new Vector2(1f, 0f));
+		Host.Run(1f);
+		stick.Release();
+
+		Assert.True(a.Pos().x > x + 2f);
 	}
 }

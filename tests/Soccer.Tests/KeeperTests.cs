@@ -4,7 +4,8 @@ using Xunit;
 using static TestScene;
 
 /// <summary>
-/// The keeper: answering shots, catching and putting the ball back in play.
+/// The keeper: answering shots, catching and putting the ball back in play, tending goal, going
+/// home and stopping when its side loses.
 /// </summary>
 public class KeeperTests : SceneTest
 {
@@ -64,5 +65,55 @@ public class KeeperTests : SceneTest
 		Assert.True(Vector3.Angle(new Vector3(pass.x, 0, pass.z), new Vector3(toReceiver.x, 0, toReceiver.z)) < 10f);
 		Assert.Same(receiver, next);
 		Assert.NotEqual("CPutBallBackInPlay", keeper.GetStateName());
+	}
+
+	/// <summary>
+	/// Human A takes the ball off to one side (z = 10) before team B's goal; returns team B's keeper.
+	/// </summary>
+	static CGoalKeeper KeeperBWithTheBallToOneSide()
+	{
+		Start(new MatchOptions { HumanA = true, HumanB = true });
+		CFieldPlayer a = Field(0);
+		a.transform.position = new Vector3(20, 0, 10);
+		a.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		Pitch.BallPlayer = a;
+		return (CGoalKeeper)Pitch._team[1].Players[0];
+	}
+
+	[Fact]
+	public void TendingKeeperMovesTowardTheBallsSide()
+	{
+		CGoalKeeper keeper = KeeperBWithTheBallToOneSide();
+		Assert.Equal("CTendGoal", keeper.GetStateName());
+		Host.Run(0.5f);
+
+		Assert.True(keeper.Pos().z > 0.7f, "keeper at z " + keeper.Pos().z);
+	}
+
+	[Fact]
+	public void LosingKeeperStopsAtOnce()
+	{
+		CGoalKeeper keeper = KeeperBWithTheBallToOneSide();
+		// Time runs out with team B behind while its keeper is on the move.
+		Host.Run(0.05f);
+		Pitch._team[0].Score = 1;
+		Pitch.TimeLeft = 0.05f;
+		RunUntil(() => keeper.GetStateName() == "CKeeperLose", 0.5f);
+		Vector3 at = keeper.Pos();
+		Host.Run(0.3f);
+
+		Assert.True((keeper.Pos() - at).sqrMagnitude < 1e-4f);
+	}
+
+	[Fact]
+	public void KeeperOfTheSideWithTheBallGoesHomeThenTendsGoal()
+	{
+		Start(new MatchOptions { HumanA = true, HumanB = true });
+		CGoalKeeper keeper = (CGoalKeeper)Pitch._team[1].Players[0];
+		keeper.transform.position += new Vector3(-3, 0, 2);
+		Pitch.BallPlayer = Field(1);
+		Assert.Equal("CBackHome", keeper.GetStateName());
+
+		RunUntil(() => keeper.GetStateName() == "CTendGoal", 2f);
 	}
 }

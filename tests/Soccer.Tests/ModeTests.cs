@@ -263,12 +263,15 @@ public class ModeTests : SceneTest
 		Assert.Equal("1", UI.Score[0].text);
 		Assert.NotNull(UI.Score[0].GetComponent<iTween>());
 		RunUntil(() => CGameUI.GoalCamera.enabled, 3f);
+		System.Func<Camera, float> offA = c => Vector3.Angle(c.transform.forward, a.Pos() - c.transform.position);
+		Host.Step();
+		Assert.True(offA(CGameUI.GoalCamera) < 1f);
 		Assert.False(CGameUI.MainCamera.enabled);
 		Assert.Same(a.transform, CGameUI.GoalCamera.GetComponent<CGoalCamera>().target);
 		RunUntil(() => !CGameUI.GoalCamera.enabled, 12f);
 		Assert.True(CGameUI.MainCamera.enabled);
 
-		// A human jump shot switches the jump camera on for a moment.
+		// A human jump shot switches the jump camera, looking at the jumper, on for a moment.
 		RunUntil(() => Pitch.GameOn, 10f);
 		Host.Step();
 		Pitch.BallPlayer = a;
@@ -278,10 +281,24 @@ public class ModeTests : SceneTest
 		UI.OnButtonA1Down();
 		UI.OnButtonA1Up();
 		Assert.True(CGameUI.JumpCamera.enabled);
+		Host.Step();
+		Assert.True(offA(CGameUI.JumpCamera) < 1f);
 		Host.Run(1.1f);
 		Assert.False(CGameUI.JumpCamera.enabled);
 
 		UI.OnClickTimeButton();
 		Assert.Equal(1f, Pitch.TimeLeft);
+	}
+
+	[Fact]
+	public void SurvivalEndsInLossOnceTheBallsAreUsedUp()
+	{
+		Start(new MatchOptions { Mode = GameMode.SurvivalMode, Seed = 1 });
+		Pitch.SurvivalBall = 1;
+		Goal(0);
+		RunUntil(() => UI.ResultPanel.activeInHierarchy, 10f);
+
+		Assert.Equal("CGameOver", TeamState(0));
+		Assert.Equal("CPlayerLose", Field(0).GetStateName());
 	}
 }

@@ -88,4 +88,27 @@ public class WeaponTests : SceneTest
 		CBullet bullet = Flying(b).Single();
 		Assert.True(bullet.transform.position.x > b.Pos().x + 1f);
 	}
+
+	[Fact]
+	public void HomingBulletsSteerAfterTheOpponent()
+	{
+		Start(new MatchOptions { NationA = "bra", HumanA = true, HumanB = true });
+		CFieldPlayer a = Field(0);
+		a.transform.position = new Vector3(-6, 0, 0);
+		a.transform.rotation = Quaternion.LookRotation(Vector3.right);
+		// Where the charge parks the auto-target mark; the opponent stands to the left of
+		// the line of fire.
+		a.AutoTargetMark.transform.position = a.Pos();
+		Field(1).transform.position = new Vector3(0, 0, 5);
+		a.MP = 100f;
+		a.FireBullet();
+		Host.Run(0.2f);
+
+		List<CBullet> volley = Flying(a);
+		Assert.NotEmpty(volley);
+		foreach (CBullet b in volley)
+		{
+			Assert.True(b.rigidbody.velocity.z > 1f);
+		}
+	}
 }
