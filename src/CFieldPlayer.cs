@@ -1319,7 +1319,7 @@ public class CFieldPlayer : CPlayerBase {
             }
 
             // 공 자체를 멀리 차야함. 나보다 뒤에 있는 사람에게 공을 차지 않도록 함
-            float angle = Vector3.Angle(_t.forward - _t.position, player.transform.position - _t.position);
+            float angle = Vector3.Angle(_t.forward, player.transform.position - _t.position);
             if (angle > 90f) {
                 continue;
             }

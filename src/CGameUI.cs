@@ -136,6 +136,7 @@ public class CGameUI : MonoBehaviour
 							}
 							else
 							{
+								transform3.gameObject.SetActive(true);
 								UIWidget component = transform3.GetComponent<UIWidget>();
 								if (j == 0)
 								{

@@ -60,7 +60,7 @@ public class CKickOff : CTeamState
                             // ball instead.
                             if (!fp.gameObject.activeSelf)
                             {
-                                fp = team.Opponent.Players[1] as CFieldPlayer;
+                                fp = fp.OpponentTeam.Players[1] as CFieldPlayer;
                             }
                             CSceneSingleton<CSoccerBall>.Instance.gameObject.SetActive(true);
                             // Ball starts one unit ahead of the player along its facing.

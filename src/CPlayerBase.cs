@@ -452,7 +452,7 @@ public class CPlayerBase : CPlayerMesh
 
         if (IsStun())
         {
-            _t.Rotate(_stunTorque * Time.fixedTime);
+            _t.Rotate(_stunTorque * Time.fixedDeltaTime);
             if (_stunType == TalsaVan.StunTypeEnum.Attacker)
             {
                 Vector3 dir = _stunAttacker.position - Pos();
@@ -991,7 +991,7 @@ public class CPlayerBase : CPlayerMesh
         {
             // Jump shots ignore the charge and use a random 0.8 to 0.9.
             ratio = Random.Range(0.8f, 0.9f);
-            if (IsHuman)
+            if (IsHuman && JumpCamera != null)
                 JumpCamera.StartJumpFollow();
         }
 

@@ -71,7 +71,7 @@ public class CPlayerMesh : MonoBehaviour {
 			row = CMonoSingleton<CPlayerSetting>.Instance.FindCostumeId(CostumeType.HEAD_ITEM, code, rareLv);
 			head = CPlayerSetting.FindCostume(row);
 			
-			// rareLv is not reset, so once the head drops it to 1 the body lookup also uses 1.
+			rareLv = 2;
 			if(user != null) {
 				if(body.level == 2) {
 					rareLv = 1;

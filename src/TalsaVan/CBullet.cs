@@ -242,6 +242,7 @@ namespace TalsaVan
                 Vector3 diffDis = StunAttacker.OpponentTeam.Players[1].Pos() - StunAttacker.Pos();
                 _velocity *= (diffDis.magnitude / 5);
             }
+            _rigidbody.velocity = _velocity;
 
             if (FireSound != null)
             {				
@@ -386,11 +387,11 @@ namespace TalsaVan
                     case TriggerTypeEnum.Bounce:
                         break;
                     case TriggerTypeEnum.Stop:
-                        // Clears _velocity unless the hit is on the "Kicker" layer and
+                        // Halts the bullet unless the hit is on the "Kicker" layer and
                         // IsPlayerStop is false.
                         if (IsPlayerStop || LayerMask.LayerToName(collision.collider.gameObject.layer) != "Kicker")
                         {
-                            _velocity = Vector3.zero;
+                            _rigidbody.velocity = _velocity = Vector3.zero;
                         }
                         break;
                     case TriggerTypeEnum.None:
@@ -426,7 +427,7 @@ namespace TalsaVan
                     case TriggerTypeEnum.Stop:
                         if (IsPlayerStop || LayerMask.LayerToName(other.gameObject.layer) != "Kicker")
                         {
-                            _velocity = Vector3.zero;
+                            _rigidbody.velocity = _velocity = Vector3.zero;
                         }
                         break;
                     case TriggerTypeEnum.None:

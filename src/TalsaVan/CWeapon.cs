@@ -81,8 +81,6 @@ namespace TalsaVan
                 t.parent = parent;
             }
 
-            bullet.rigidbody.velocity = dir * bullet.Speed;
-
             bullet.Fire(dir);
             bullet.Resume();
         }

@@ -64,6 +64,18 @@ public class ModeTests : SceneTest
 	}
 
 	[Fact]
+	public void SuddenDeathKickOffGoesToTeamBsFieldPlayerWhileTeamAsIsAway()
+	{
+		Start(new MatchOptions { MatchTime = 1f, Seed = 1 });
+		RunUntil(() => Setting.IsSuddenDeath, 5f);
+		Pitch.NextAttackTeam = CSoccerTeam.SoccerColor.B;
+		Field(0).gameObject.SetActive(false);
+
+		RunUntil(() => Pitch.GameOn, 15f);
+		Assert.True((Ball.Pos() - Field(1).Pos()).sqrMagnitude < 2f);
+	}
+
+	[Fact]
 	public void SurvivalBringsTheNextNationPerGoalSpendsBallsGivesTheRoundFiveBonusAndEnds()
 	{
 		Start(new MatchOptions { Mode = GameMode.SurvivalMode, Seed = 1 });
@@ -235,6 +247,11 @@ public class ModeTests : SceneTest
 		Assert.False(UI.Joystick[1].FindChild("Player1/Button3").gameObject.activeSelf);
 		UI.OnButtonPauseUp();
 		Assert.True(option.FindChild("LeftHanded").GetComponent<UIToggle>().value);
+
+		// Enabled again, the button shows again.
+		option.FindChild("Button3").GetComponent<UIToggle>().value = true;
+		option.GetComponent<COptionPanel>().OnClickOk();
+		Assert.True(UI.Joystick[1].FindChild("Player1/Button3").gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -15,6 +15,12 @@ public class WeaponTests : SceneTest
 		return Object.FindObjectsOfType(typeof(CBullet)).Cast<CBullet>().Where(b => b.StunAttacker == owner && b.transform.position.y > -1f).ToList();
 	}
 
+	/// <summary>The bullet prefab of kor's weapon, before the match pools it.</summary>
+	static CBullet Shotgun()
+	{
+		return ((GameObject)Resources.Load("Bullet/01_Shotgun")).GetComponent<CBullet>();
+	}
+
 	static float GroundAngle(Vector3 from, Vector3 to)
 	{
 		return Mathf.Rad2Deg * (float)System.Math.Atan2(from.x * to.z - from.z * to.x, from.x * to.x + from.z * to.z);
@@ -79,6 +85,49 @@ public class WeaponTests : SceneTest
 		Assert.True(effect.isPlaying);
 		RunUntil(() => !b.IsStun(), 5f);
 		Assert.False(effect.isPlaying);
+	}
+
+	[Fact]
+	public void SpinningStunTurnsByItsTorquePerSecondLateInTheMatch()
+	{
+		MatchScene.Build(new MatchOptions { NationA = "kor", HumanA = true, HumanB = true });
+		Shotgun().StunTorque = new Vector3(0f, 90f, 0f);
+		RunUntil(() => Pitch.GameOn, 12f);
+		Host.Run(20f);
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		b.transform.position = a.Pos() + a.transform.forward * 2f;
+		a.MP = 100f;
+		a.FireBullet();
+		RunUntil(() => b.IsStun(), 1f);
+
+		float yaw = b.transform.rotation.eulerAngles.y;
+		Host.Step();
+		Assert.Equal(90f * Time.fixedDeltaTime, (b.transform.rotation.eulerAngles.y - yaw + 540f) % 360f - 180f, 1);
+	}
+
+	[Fact]
+	public void AutoSpeedBulletFliesByTheOpponentsDistanceAndAStopBulletHaltsOnAHit()
+	{
+		MatchScene.Build(new MatchOptions { NationA = "kor", HumanA = true, HumanB = true });
+		CBullet prefab = Shotgun();
+		prefab.AutoSpeed = true;
+		prefab.TriggerType = CBullet.TriggerTypeEnum.Stop;
+		prefab.IsPlayerStop = true;
+		prefab.Life = 3f;
+		RunUntil(() => Pitch.GameOn, 12f);
+		CFieldPlayer a = Field(0);
+		CFieldPlayer b = Field(1);
+		b.transform.position = a.Pos() + Vector3.right * 10f;
+		a._Weapon.Fire(a, a.Pos() + Vector3.up, Vector3.right, 1f, "TeamA", a.transform, null, a.WeaponInfo);
+
+		CBullet bullet = Flying(a).Single();
+		Assert.Equal(a.WeaponInfo.bulletSpeed * 2f, bullet.rigidbody.velocity.magnitude, 2);
+		RunUntil(() => b.IsStun(), 1f);
+		Vector3 hit = bullet.transform.position;
+		Host.Run(0.5f);
+		Assert.Equal(Vector3.zero, bullet.rigidbody.velocity);
+		Assert.Equal(hit, bullet.transform.position);
 	}
 
 	[Fact]
