@@ -88,94 +88,94 @@ public class CGameUI : MonoBehaviour
 	{
 		if (CSceneSingleton<CSoccerPitch>.Instance.IsSingleGame())
 		{
-			Transform transform = null;
+			Transform joystick = null;
 			bool isLeftHanded = CMonoSingleton<CPlayerSetting>.Instance.UserData.isLeftHanded;
 			if (!isLeftHanded)
 			{
 				Joystick[0].gameObject.SetActive(true);
 				Joystick[1].gameObject.SetActive(false);
-				transform = Joystick[0];
+				joystick = Joystick[0];
 			}
 			else
 			{
 				Joystick[0].gameObject.SetActive(false);
 				Joystick[1].gameObject.SetActive(true);
-				transform = Joystick[1];
+				joystick = Joystick[1];
 			}
 			// The scale is 0.5 plus the saved button size, so a ButtonSize of 0.5 gives 1.0 (zone
 			// radius 50, touch size 90, first button 200) and 0.3 gives 0.8 (40, 72, 160).
-			float num = 0.5f + CMonoSingleton<CPlayerSetting>.Instance.UserData.ButtonSize;
-			if (transform != null)
+			float scale = 0.5f + CMonoSingleton<CPlayerSetting>.Instance.UserData.ButtonSize;
+			if (joystick != null)
 			{
 				// Both player slots are cached, although the fill and label updates only read
 				// player 1.
 				for (int i = 0; i < 2; i++)
 				{
-					string text = "Player" + (i + 1);
-					Transform transform2 = transform.FindChild(text + "/MoveTurn");
-					if (transform2 != null)
+					string playerName = "Player" + (i + 1);
+					Transform moveTurn = joystick.FindChild(playerName + "/MoveTurn");
+					if (moveTurn != null)
 					{
-						EasyJoystick easyJoystick = transform2.GetComponent<EasyJoystick>();
+						EasyJoystick easyJoystick = moveTurn.GetComponent<EasyJoystick>();
 						if (easyJoystick != null)
 						{
-							easyJoystick.ZoneRadius = 50f * num;
-							easyJoystick.TouchSize = 90f * num;
+							easyJoystick.ZoneRadius = 50f * scale;
+							easyJoystick.TouchSize = 90f * scale;
 						}
 					}
 					for (int j = 0; j < 3; j++)
 					{
-						string name = text + "/Button" + (j + 1);
-						Transform transform3 = transform.FindChild(name);
-						if (transform3 != null)
+						string name = playerName + "/Button" + (j + 1);
+						Transform button = joystick.FindChild(name);
+						if (button != null)
 						{
 							// A disabled button is hidden and never cached, so its sprite and
 							// label slots stay null. The fill and label code checks for that.
 							if (!CMonoSingleton<CPlayerSetting>.Instance.ButtonEnable[j])
 							{
-								transform3.gameObject.SetActive(false);
+								button.gameObject.SetActive(false);
 							}
 							else
 							{
-								transform3.gameObject.SetActive(true);
-								UIWidget component = transform3.GetComponent<UIWidget>();
+								button.gameObject.SetActive(true);
+								UIWidget widget = button.GetComponent<UIWidget>();
 								if (j == 0)
 								{
 									// SetAnchor overwrites the relative anchor values, so they are
 									// saved here and restored after the call. Only the absolute
 									// offsets change.
-									float[] array = new float[4]
+									float[] relativeAnchors = new float[4]
 									{
-										component.leftAnchor.relative,
-										component.rightAnchor.relative,
-										component.topAnchor.relative,
-										component.bottomAnchor.relative
+										widget.leftAnchor.relative,
+										widget.rightAnchor.relative,
+										widget.topAnchor.relative,
+										widget.bottomAnchor.relative
 									};
 									// The first button grows with the same scale as the joystick.
 									// Its offsets put it at the right edge for right-handed play
 									// and at the left edge for left-handed play.
-									int num2 = (int)(200f * num);
+									int buttonSize = (int)(200f * scale);
 									if (!isLeftHanded)
 									{
-										component.SetAnchor(component.leftAnchor.target.gameObject, -num2, 10, -10, num2);
+										widget.SetAnchor(widget.leftAnchor.target.gameObject, -buttonSize, 10, -10, buttonSize);
 									}
 									else
 									{
-										component.SetAnchor(component.leftAnchor.target.gameObject, 10, 10, num2, num2);
+										widget.SetAnchor(widget.leftAnchor.target.gameObject, 10, 10, buttonSize, buttonSize);
 									}
-									component.leftAnchor.relative = array[0];
-									component.rightAnchor.relative = array[1];
-									component.topAnchor.relative = array[2];
-									component.bottomAnchor.relative = array[3];
+									widget.leftAnchor.relative = relativeAnchors[0];
+									widget.rightAnchor.relative = relativeAnchors[1];
+									widget.topAnchor.relative = relativeAnchors[2];
+									widget.bottomAnchor.relative = relativeAnchors[3];
 								}
 								else
 								{
-									component.ResetAnchors();
+									widget.ResetAnchors();
 								}
-								_buttonSprite[i, j] = transform3.GetComponent<UISprite>();
-								Transform transform4 = transform3.FindChild("Label");
-								if (transform4 != null)
+								_buttonSprite[i, j] = button.GetComponent<UISprite>();
+								Transform label = button.FindChild("Label");
+								if (label != null)
 								{
-									_buttonLabel[i, j] = transform4.GetComponent<UILabel>();
+									_buttonLabel[i, j] = label.GetComponent<UILabel>();
 								}
 							}
 						}
@@ -301,9 +301,9 @@ public class CGameUI : MonoBehaviour
 		{
 			// The nation comes from each team's Players[1]. It is upper-cased for the label and
 			// lower-cased for the flag sprite name.
-			string text = CSceneSingleton<CSoccerPitch>.Instance._team[i].Players[1].Nation;
-			Nation[i].text = text.ToUpper();
-			Flag[i].spriteName = text.ToLower();
+			string nation = CSceneSingleton<CSoccerPitch>.Instance._team[i].Players[1].Nation;
+			Nation[i].text = nation.ToUpper();
+			Flag[i].spriteName = nation.ToLower();
 		}
 	}
 
@@ -314,7 +314,7 @@ public class CGameUI : MonoBehaviour
 		{
 			for (int i = 0; i < PlayerCamera.Length; i++)
 			{
-				PlayerCamera[i].enabled = ((index == i + 1) ? true : false);
+				PlayerCamera[i].enabled = index == i + 1;
 			}
 		}
 	}
@@ -329,7 +329,7 @@ public class CGameUI : MonoBehaviour
 		// The value is clamped before the comparison. Overfull MP therefore counts as 1, and the
 		// punch plays only once, on the change to full.
 		fillAmount = Mathf.Clamp01(fillAmount);
-		if (!(sprite == null))
+		if (sprite != null)
 		{
 			if (sprite.fillAmount != fillAmount && fillAmount == 1f)
 			{
@@ -366,36 +366,36 @@ public class CGameUI : MonoBehaviour
 				}
 			}
 		}
-		int num = (int)CSceneSingleton<CSoccerPitch>.Instance.TimeLeft;
+		int timeLeft = (int)CSceneSingleton<CSoccerPitch>.Instance.TimeLeft;
 		// The label is rebuilt only when the whole second changes. _previousTime starts at -1, so
 		// the first call always writes it. For example, 125 seconds shows "02:05".
-		if (num != _previousTime)
+		if (timeLeft != _previousTime)
 		{
-			int num2 = num / 60;
-			int num3 = num % 60;
-			TimeLabel.text = string.Format("{0:D2}:{1:D2}", num2, num3);
-			_previousTime = num;
+			int minutes = timeLeft / 60;
+			int seconds = timeLeft % 60;
+			TimeLabel.text = string.Format("{0:D2}:{1:D2}", minutes, seconds);
+			_previousTime = timeLeft;
 		}
-		CFieldPlayer cFieldPlayer2 = CSceneSingleton<CSoccerPitch>.Instance._team[0].Players[1] as CFieldPlayer;
-		float num4;
+		CFieldPlayer player = CSceneSingleton<CSoccerPitch>.Instance._team[0].Players[1] as CFieldPlayer;
+		float tackleDashRatio;
 		// isTackle is set in OnBallOWnerChange. It decides whether the second gauge measures
 		// tackle or dash cost.
 		if (isTackle)
 		{
-			num4 = Mathf.Clamp01(cFieldPlayer2.MP / cFieldPlayer2.TackleMP);
+			tackleDashRatio = Mathf.Clamp01(player.MP / player.TackleMP);
 		}
 		else
 		{
-			num4 = Mathf.Clamp01(cFieldPlayer2.MP / cFieldPlayer2.DashMP);
+			tackleDashRatio = Mathf.Clamp01(player.MP / player.DashMP);
 		}
-		float num5 = Mathf.Clamp01(cFieldPlayer2.MP / cFieldPlayer2._Weapon.FireMP);
-		float num6 = Mathf.Clamp01(cFieldPlayer2.MP / cFieldPlayer2.JumpShootMP);
-		for (int j = 0; j < 8; j++)
+		float fireRatio = Mathf.Clamp01(player.MP / player._Weapon.FireMP);
+		float jumpRatio = Mathf.Clamp01(player.MP / player.JumpShootMP);
+		for (int j = 0; j < MaxGuage; j++)
 		{
 			// There are eight segments, and segment j lights when (j + 1) / 8 is at or below the
 			// ratio. A ratio of 0.75 lights six segments, and only a full ratio lights the eighth.
-			float num7 = (float)(j + 1) / 8f;
-			if (num7 <= num4)
+			float segmentLevel = (j + 1) / 8f;
+			if (segmentLevel <= tackleDashRatio)
 			{
 				TackleGuage[j].SetActive(true);
 			}
@@ -403,7 +403,7 @@ public class CGameUI : MonoBehaviour
 			{
 				TackleGuage[j].SetActive(false);
 			}
-			if (num7 <= num5)
+			if (segmentLevel <= fireRatio)
 			{
 				FireGuage[j].SetActive(true);
 			}
@@ -411,7 +411,7 @@ public class CGameUI : MonoBehaviour
 			{
 				FireGuage[j].SetActive(false);
 			}
-			if (num7 <= num6)
+			if (segmentLevel <= jumpRatio)
 			{
 				JumpGuage[j].SetActive(true);
 			}
@@ -423,39 +423,39 @@ public class CGameUI : MonoBehaviour
 		if (isTackle)
 		{
 			// SetActive is called only when the state actually flips between full and not full.
-			if (ActiveTackle.activeSelf && num4 < 1f)
+			if (ActiveTackle.activeSelf && tackleDashRatio < 1f)
 			{
 				ActiveTackle.SetActive(false);
 			}
-			if (!ActiveTackle.activeSelf && 1f <= num4)
+			if (!ActiveTackle.activeSelf && 1f <= tackleDashRatio)
 			{
 				ActiveTackle.SetActive(true);
 			}
 		}
 		else
 		{
-			if (ActiveDash.activeSelf && num4 < 1f)
+			if (ActiveDash.activeSelf && tackleDashRatio < 1f)
 			{
 				ActiveDash.SetActive(false);
 			}
-			if (!ActiveDash.activeSelf && 1f <= num4)
+			if (!ActiveDash.activeSelf && 1f <= tackleDashRatio)
 			{
 				ActiveDash.SetActive(true);
 			}
 		}
-		if (ActiveFire.activeSelf && num5 < 1f)
+		if (ActiveFire.activeSelf && fireRatio < 1f)
 		{
 			ActiveFire.SetActive(false);
 		}
-		if (!ActiveFire.activeSelf && 1f <= num5)
+		if (!ActiveFire.activeSelf && 1f <= fireRatio)
 		{
 			ActiveFire.SetActive(true);
 		}
-		if (ActiveJump.activeSelf && num6 < 1f)
+		if (ActiveJump.activeSelf && jumpRatio < 1f)
 		{
 			ActiveJump.SetActive(false);
 		}
-		if (!ActiveJump.activeSelf && 1f <= num6)
+		if (!ActiveJump.activeSelf && 1f <= jumpRatio)
 		{
 			ActiveJump.SetActive(true);
 		}
@@ -474,33 +474,33 @@ public class CGameUI : MonoBehaviour
 		{
 			// The round is team 0's score plus one. With 10 survival nations, rounds 1 to 9 show
 			// "Round n" and round 10 shows the final-round text.
-			int num = CSceneSingleton<CSoccerPitch>.Instance._team[0].Score + 1;
-			string text = string.Empty;
-			if (num < CMonoSingleton<CPlayerSetting>.Instance.SurvivalNations.Count)
+			int round = CSceneSingleton<CSoccerPitch>.Instance._team[0].Score + 1;
+			string roundText = string.Empty;
+			if (round < CMonoSingleton<CPlayerSetting>.Instance.SurvivalNations.Count)
 			{
-				text = string.Format(Localization.Get("Round"), num);
+				roundText = string.Format(Localization.Get("Round"), round);
 			}
 			else
 			{
-				text = Localization.Get("FinalRound");
+				roundText = Localization.Get("FinalRound");
 			}
 
             // Every fifth round grants one bonus ball. SurvivalBonusRound records the round
             // already paid, so calling this again in the same round adds nothing.
-            if (0 < num && num % 5 == 0)
+            if (0 < round && round % 5 == 0)
             {
-                if (CSceneSingleton<CSoccerPitch>.Instance.SurvivalBonusRound < num)
+                if (CSceneSingleton<CSoccerPitch>.Instance.SurvivalBonusRound < round)
                 {
                     TalsaVan.CExtension.SetChildActive(RoundGirl, "BonusBallLabel", true);
 
                     CSceneSingleton<CSoccerPitch>.Instance.SurvivalBall++;
-                    CSceneSingleton<CSoccerPitch>.Instance.SurvivalBonusRound = num;
+                    CSceneSingleton<CSoccerPitch>.Instance.SurvivalBonusRound = round;
                 }
             }
             SurvivalBall.GetComponent<UILabel>().text = CSceneSingleton<CSoccerPitch>.Instance.SurvivalBall.ToString();
 
-			CExtension.SetChildLabel(SurvivalBoard, "Label", text);
-			CExtension.SetChildLabel(RoundGirl, "Label", text);
+			CExtension.SetChildLabel(SurvivalBoard, "Label", roundText);
+			CExtension.SetChildLabel(RoundGirl, "Label", roundText);
 		}
 	}
 
@@ -540,10 +540,9 @@ public class CGameUI : MonoBehaviour
 
 	public void ShowGoal(bool isWin, Transform player)
 	{
-		UIPlayTween[] fxGameGoal = FxGameGoal;
-		foreach (UIPlayTween uIPlayTween in fxGameGoal)
+		foreach (UIPlayTween tween in FxGameGoal)
 		{
-			uIPlayTween.Play(true);
+			tween.Play(true);
 		}
 		GoalCamera.gameObject.GetComponent<CGoalCamera>().target = player;
 		StartCoroutine("jobSwitchGoalCamera", true);
@@ -866,9 +865,9 @@ public class CGameUI : MonoBehaviour
 	public void ShowTutorial(string key)
 	{
 		tutorialTime = Time.time;
-		string text = Localization.Get(key);
+		string message = Localization.Get(key);
 		TutorialBox.SetActive(true);
-		TutorialBox.SetChildLabel("Label", text);
+		TutorialBox.SetChildLabel("Label", message);
 	}
 
 	public void HideTutorial()
