@@ -248,7 +248,7 @@ public class CPlayerBase : CPlayerMesh
     protected virtual void Reset()
     {
         // Only the object named "PlayerA1" defaults to human control.
-        IsHuman = (name == "PlayerA1") ? true : false;
+        IsHuman = (name == "PlayerA1");
         MaxSpeed = 7.7f;
         _MaxSpeed = MaxSpeed;
         _SpeedForce = 40.0f;
@@ -360,10 +360,10 @@ public class CPlayerBase : CPlayerMesh
 
         FxTackleTrace.SetActive(false);
 
-        GameObject obj = GameObject.FindGameObjectWithTag("JumpCamera");
-        if (obj != null)
+        GameObject jumpCameraObject = GameObject.FindGameObjectWithTag("JumpCamera");
+        if (jumpCameraObject != null)
         {
-            JumpCamera = obj.GetComponent<CJumpCamera>();
+            JumpCamera = jumpCameraObject.GetComponent<CJumpCamera>();
         }
     }
 
@@ -373,7 +373,7 @@ public class CPlayerBase : CPlayerMesh
 
         CUserCharacter userChar = CPlayerSetting.FindUserCharacter(Nation);
 
-        LoadCharacter3(Nation, _character, userChar, Team.Index == 0 ? true : false, Role);
+        LoadCharacter3(Nation, _character, userChar, Team.Index == 0, Role);
 
         Vector3 tempScale = _character.scale * Vector3.one;
         // Height grows at a fifth of the width scale. Scale 1.5 gives a y of 1.1.
@@ -724,16 +724,16 @@ public class CPlayerBase : CPlayerMesh
         CSoccerTeam tm = OpponentTeam;
 
         float dist;
-        float value = 0f;
+        float score = 0f;
 
         foreach (CPlayerBase player in tm.Players)
         {
             dist = (player.Pos() - _t.position).sqrMagnitude;
             dist = Mathf.Clamp(dist, 0, CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt);
-            value += dist;
+            score += dist;
         }
 
-        return value;
+        return score;
     }
 
     public void StartSeek(Vector3 target)
@@ -968,7 +968,7 @@ public class CPlayerBase : CPlayerMesh
             forwardPlayerPos = OpponentTeam.Players[1].Pos();
 
         float toDistance = Vector3.Distance(forwardPlayerPos, Pos());
-        bool isMax = toDistance < CSoccerPitch.FieldWidth * .4f ? true : false;
+        bool isMax = toDistance < CSoccerPitch.FieldWidth * .4f;
         playKick(isMax);
     }
 
@@ -1141,12 +1141,12 @@ public class CPlayerBase : CPlayerMesh
             friendPlayer = OpponentTeam.Players[1];
 
         // Aims at where the teammate will be after one second at the current velocity.
-        Vector3 dir_pos = friendPlayer.Pos() + friendPlayer.rigidbody.velocity;
+        Vector3 targetPos = friendPlayer.Pos() + friendPlayer.rigidbody.velocity;
 
         float contactRatio = 0f;
         Vector3 dir = Vector3.zero;
 
-        float distToGate = (dir_pos - Team.HomeGoal).magnitude;
+        float distToGate = (targetPos - Team.HomeGoal).magnitude;
         // If that point is within three region widths of the keeper's own goal, the keeper clears
         // the ball instead. The target is 0.4 FieldHeight along z, on the side away from the
         // opponent's Players[1].
@@ -1154,20 +1154,20 @@ public class CPlayerBase : CPlayerMesh
         {
             Vector3 forwardPlayerPos = OpponentTeam.Players[1].Pos();
             if (forwardPlayerPos.z > 0)
-                dir_pos = new Vector3(0, 0, -CSoccerPitch.FieldHeight * 0.4f);
+                targetPos = new Vector3(0, 0, -CSoccerPitch.FieldHeight * 0.4f);
             else
-                dir_pos = new Vector3(0, 0, CSoccerPitch.FieldHeight * 0.4f);
+                targetPos = new Vector3(0, 0, CSoccerPitch.FieldHeight * 0.4f);
 
-            contactRatio = CalcPassPower(false, dir_pos);
-            dir = (dir_pos - Pos()).normalized;
+            contactRatio = CalcPassPower(false, targetPos);
+            dir = (targetPos - Pos()).normalized;
         }
         else
         {
-            Vector3 realDir = dir_pos - Pos();
+            Vector3 realDir = targetPos - Pos();
             realDir.y = 0;
 
             // Leads the receiver by 1.9 units, so power is computed for a slightly longer pass.
-            contactRatio = CalcPassPower(false,  dir_pos + realDir.normalized * 1.9f );
+            contactRatio = CalcPassPower(false,  targetPos + realDir.normalized * 1.9f );
             dir = realDir.normalized;
         }
 
@@ -1325,8 +1325,8 @@ public class CPlayerBase : CPlayerMesh
             // Random.Range with int arguments excludes the maximum, so x and z are each -1 or 0
             // and y is always 3. Times 10 this pops the ball up at 30 with at most 10 of sideways
             // drift.
-            Vector3 val = new Vector3(Random.Range(-1, 1), Random.Range(3, 4), Random.Range(-1, 1));
-            _ball.rigidbody.velocity = val * 10f;
+            Vector3 popDirection = new Vector3(Random.Range(-1, 1), Random.Range(3, 4), Random.Range(-1, 1));
+            _ball.rigidbody.velocity = popDirection * 10f;
         }
 
         CSingleton<CAudioMgr>.Instance.PlaySound(DamageSound[0], string.Empty, false, false);
