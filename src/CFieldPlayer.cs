@@ -128,8 +128,8 @@ public class CFieldPlayer : CPlayerBase {
 
         // This is the default range before BuildWeapon: the squared diagonal of a 6 by 6 square,
         // 36 + 36 = 72.
-        float halfRange = 6f;
-        WeaponRangeSqrt = halfRange * halfRange + halfRange * halfRange;
+        float defaultRange = 6f;
+        WeaponRangeSqrt = defaultRange * defaultRange + defaultRange * defaultRange;
 
         Transform control = _t.FindChild("fx_control_circle");
         // Only human players keep the control ring.
@@ -261,10 +261,10 @@ public class CFieldPlayer : CPlayerBase {
         // The weapon number is the first two characters of the prefab name, matched together with
         // WeaponGrade against the game data. A name shorter than two characters throws. If parsing
         // or the lookup fails, the weapon info and range keep their previous values.
-        string s = _Weapon.gameObject.name.Substring(0, 2);
-        if (int.TryParse(s, out no)) {
-            CWeaponInfo info = CPlayerSetting.Instance.GameData.Weapons.Find( obj => {
-                if (obj.no == no && obj.level == WeaponGrade) return true;
+        string noText = _Weapon.gameObject.name.Substring(0, 2);
+        if (int.TryParse(noText, out no)) {
+            CWeaponInfo info = CPlayerSetting.Instance.GameData.Weapons.Find( entry => {
+                if (entry.no == no && entry.level == WeaponGrade) return true;
                 return false;
             });
             if (info == null) {
@@ -342,7 +342,7 @@ public class CFieldPlayer : CPlayerBase {
         float firstAngle = n % 2 == 1 ? 0 : step * 0.5f;
         float angleStep = 0f;
         float angleDiff = firstAngle;
-        Vector3 pos2 = Vector3.zero;
+        Vector3 offset = Vector3.zero;
         // This is a sideways vector in the ground plane, perpendicular to the facing and one
         // FireSpacing long.
         Vector3 spacing = Vector3.Cross(Vector3.up, dir).normalized * _Weapon.FireSpacing;
@@ -353,7 +353,7 @@ public class CFieldPlayer : CPlayerBase {
 
         Vector3 posDiff = Vector3.zero;
         while (i < _WeaponInfo.bulletCount) {
-            Vector3 dir2 = dir;
+            Vector3 bulletDir = dir;
             // Offsets grow the same way as the angles. With spacing s the running offset is 0, -s,
             // +s, -2s and so on. For an even count firstPos already carries +s/2, so two bullets
             // sit at +s/2 and -s/2. With FireSpacingFixed the running offset only toggles between
@@ -365,9 +365,9 @@ public class CFieldPlayer : CPlayerBase {
             }
             posDiff *= (i % 2 == 0 ? 1 : -1);
 
-            pos2 += posDiff;
+            offset += posDiff;
             if (_Weapon.AutoTarget) {
-                pos = firstPos + pos2;
+                pos = firstPos + offset;
             } else {
                 // Each step is i times FireAngle with alternating sign, so the running angle fans
                 // out on alternating sides. With FireAngle 10, three bullets get 0, -10, +10; two
@@ -376,23 +376,23 @@ public class CFieldPlayer : CPlayerBase {
                 angleStep *= (i % 2 == 0 ? 1 : -1);
                 angleDiff += angleStep;
                 if (i % 2 == 1) {
-                    dir2 = (Quaternion.AngleAxis (angleDiff, Vector3.up) * dir);
+                    bulletDir = (Quaternion.AngleAxis (angleDiff, Vector3.up) * dir);
                 } else {
-                    dir2 = (Quaternion.AngleAxis (angleDiff, Vector3.up) * dir);
+                    bulletDir = (Quaternion.AngleAxis (angleDiff, Vector3.up) * dir);
                 }
 
-                dir2 = dir2.normalized;
+                bulletDir = bulletDir.normalized;
                 // The spawn point is pushed along the bullet's own direction by TargetDistance
                 // times the charge. An uncharged shot starts at firstPos plus its offset; a full
                 // charge starts one TargetDistance ahead.
-                pos = firstPos + pos2 + _Weapon.TargetDistance * dir2 * _shootPower;
+                pos = firstPos + offset + _Weapon.TargetDistance * bulletDir * _shootPower;
             }
 
             CSingleton<CAudioMgr>.Instance.PlaySound ( FireSound, string.Empty, false, false );
             // The vertical part is overwritten after the spread rotation and then normalized, so
             // YAngle lifts every bullet by the same amount.
-            dir2.y = Mathf.Sin (_Weapon.YAngle * Mathf.Deg2Rad);
-            _Weapon.Fire (this, pos, dir2.normalized, 1f, Team.gameObject.name, _t, FindOpponent(), _WeaponInfo);
+            bulletDir.y = Mathf.Sin (_Weapon.YAngle * Mathf.Deg2Rad);
+            _Weapon.Fire (this, pos, bulletDir.normalized, 1f, Team.gameObject.name, _t, FindOpponent(), _WeaponInfo);
             i++;
 
             // Charging ends after every bullet. For non-auto-target weapons it restarts below, so
@@ -557,7 +557,7 @@ public class CFieldPlayer : CPlayerBase {
         if (MP < _Weapon.FireMP * AttackMPRatio) {
             return false;
         }
-        if (CanAttack() == false) {
+        if (!CanAttack()) {
             return false;
         }
 
@@ -598,11 +598,11 @@ public class CFieldPlayer : CPlayerBase {
         // BestShootDistance and MaxShootDistance are compared with squared distances, so they hold
         // squared lengths.
         float dist = (OpponentTeam.HomeGoal - Pos()).sqrMagnitude;
-        return dist<=CSingleton<CSoccerParam>.Instance.BestShootDistance? true: false;
+        return dist<=CSingleton<CSoccerParam>.Instance.BestShootDistance;
     }
     public bool InShootingArea() {
         float dist = (OpponentTeam.HomeGoal - Pos()).sqrMagnitude;
-        return dist<=CSingleton<CSoccerParam>.Instance.MaxShootDistance? true: false;
+        return dist<=CSingleton<CSoccerParam>.Instance.MaxShootDistance;
     }
     public bool CanShoot() {
         if (!HasBall())  {
@@ -708,11 +708,11 @@ public class CFieldPlayer : CPlayerBase {
         if ( !IsStun () ) {
             // The push is 60 % normalized direction and 40 % raw tilt, so even a light push moves
             // briskly. A tilt of 0.2 gives 0.68, and a full tilt stays at 1.
-            Vector3 ff = new Vector3(move.joystickAxis.x, 0, move.joystickAxis.y);
+            Vector3 force = new Vector3(move.joystickAxis.x, 0, move.joystickAxis.y);
             float factor = 0.6f;
-            ff = factor * ff.normalized + (1f-factor) * ff;
-            ff.y = 0f;
-            _joystickForce = ff;
+            force = factor * force.normalized + (1f-factor) * force;
+            force.y = 0f;
+            _joystickForce = force;
         }
     }
 
@@ -1017,37 +1017,37 @@ public class CFieldPlayer : CPlayerBase {
         // The target takes this player's own height, so the region centre's height does not count.
         target = new Vector3(target.x, Pos().y, target.z);
         score = 0f;
-        float sum = 0f;
+        float sqrDist = 0f;
         foreach (CPlayerBase op in OpponentTeam.Players) {
             if (op.Role == CPlayerRole.GoalKeeper) continue;
 
-            float min2 = float.MaxValue;
+            float minSqrDist = float.MaxValue;
             for (i = 0; i < 2; i++) {
                 // Each non-keeper opponent is tested at its current position and at one
                 // RetreatDistance ahead along its facing. The result is 0 if any point is within
                 // DangerDistanceSqrt, 1 if any is within SafeDistanceSqrt, and 2 if all are clear.
                 Vector3 npos = op.Pos() + op.transform.forward.normalized * i * CSingleton<CSoccerParam>.Instance.RetreatDistance;
 
-                sum = (target - npos).sqrMagnitude;
+                sqrDist = (target - npos).sqrMagnitude;
                 // 하나라도 닿을 수 있는 거리에 있으면 이동 불가
-                if (sum < CSingleton<CSoccerParam>.Instance.DangerDistanceSqrt) {
+                if (sqrDist < CSingleton<CSoccerParam>.Instance.DangerDistanceSqrt) {
                     return 0;
                 } 
 
                 // 하나라도 보호 거리안에 들어올 수 있으면 회피
-                if (sum < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
+                if (sqrDist < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
                     ret = 1;
                 }
 
-                if (min2 < sum) {
+                if (minSqrDist < sqrDist) {
                     // 멀어진다면 저 다음 가능성은 체크할 필요 없음
                     break;
                 } 
 
-                min2 = sum;
+                minSqrDist = sqrDist;
             }
             // The score adds the squared distance of the last point tested for each opponent.
-            score += sum;
+            score += sqrDist;
         }
         return ret;
     }
@@ -1135,39 +1135,39 @@ public class CFieldPlayer : CPlayerBase {
         Vector3 myPos = Pos();
         target = new Vector3(target.x, Pos().y, target.z);
         score = 0f;
-        float sum = 0f;
-        int unit = 2;
+        float sqrDist = 0f;
+        int pointCount = 2;
         foreach (CPlayerBase op in OpponentTeam.Players) {
-            unit = 2;
+            pointCount = 2;
             // Keepers are tested only at their current position; other opponents are also tested
             // one DribbleDistance ahead along their facing. Distances are measured to the lane
             // from this player to the target, not to the target itself.
             if (op.Role == CPlayerRole.GoalKeeper) {
-                unit = 1;
+                pointCount = 1;
             }
-            float min2 = float.MaxValue;
-            for (i = 0; i < unit; i++) {
+            float minSqrDist = float.MaxValue;
+            for (i = 0; i < pointCount; i++) {
                 Vector3 npos = op.Pos() + op.transform.forward.normalized * i * CSingleton<CSoccerParam>.Instance.DribbleDistance;
 
-                sum = TalsaVan.GUtil.PointToSegmentSqrt(myPos, target, npos);
+                sqrDist = TalsaVan.GUtil.PointToSegmentSqrt(myPos, target, npos);
                 // 하나라도 닿을 수 있는 거리에 있으면 이동 불가
-                if (sum < CSingleton<CSoccerParam>.Instance.DangerDistanceSqrt) {
+                if (sqrDist < CSingleton<CSoccerParam>.Instance.DangerDistanceSqrt) {
                     return 0;
                 } 
 
                 // 하나라도 보호 거리안에 들어올 수 있으면 회피
-                if (sum < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
+                if (sqrDist < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
                     ret = 1;
                 }
 
-                if (min2 < sum) {
+                if (minSqrDist < sqrDist) {
                     // 멀어진다면 저 다음 가능성은 체크할 필요 없음
                     break;
                 } 
 
-                min2 = sum;
+                minSqrDist = sqrDist;
             }
-            score += sum;
+            score += sqrDist;
         }
         return ret;
     }
@@ -1250,30 +1250,30 @@ public class CFieldPlayer : CPlayerBase {
         Vector3 myPos = Pos();
         target = new Vector3(target.x, Pos().y, target.z);
         score = 0f;
-        float sum = 0f;
+        float sqrDist = 0f;
         // Every opponent, the keeper included, is tested at its current position against the lane
         // to the target. There is no danger reject; the result is 1 when anyone is inside
         // SafeDistanceSqrt.
         foreach (CPlayerBase op in OpponentTeam.Players) {
-            float min2 = float.MaxValue;
+            float minSqrDist = float.MaxValue;
             for (i = 0; i < 1; i++) {
                 Vector3 npos = op.Pos() + op.transform.forward.normalized * i * CSingleton<CSoccerParam>.Instance.DribbleDistance;
 
-                sum = TalsaVan.GUtil.PointToSegmentSqrt(myPos, target, npos);
+                sqrDist = TalsaVan.GUtil.PointToSegmentSqrt(myPos, target, npos);
 
                 // 하나라도 패스 가능영역안에 들어올 수 있으면 제외
-                if (sum < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
+                if (sqrDist < CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt) {
                     ret = 1;
                 }
 
-                if (min2 < sum) {
+                if (minSqrDist < sqrDist) {
                     // 멀어진다면 저 다음 가능성은 체크할 필요 없음
                     break;
                 } 
 
-                min2 = sum;
+                minSqrDist = sqrDist;
             }
-            score += sum;
+            score += sqrDist;
         }
         return ret;
     }
@@ -1305,8 +1305,8 @@ public class CFieldPlayer : CPlayerBase {
     }
     public CPlayerBase FindPassTarget() {
         // 이미 저장된 Team 정보에서 대상을 찾음...
-        float NormalDist = Team.Players.Length * CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt;
-        float threshold = GetSafeScore() / NormalDist;
+        float normalDist = Team.Players.Length * CSingleton<CSoccerParam>.Instance.SafeDistanceSqrt;
+        float threshold = GetSafeScore() / normalDist;
         float maxValue = float.MinValue;
         float value;
 
@@ -1345,7 +1345,7 @@ public class CFieldPlayer : CPlayerBase {
             // Time on the ball shifts the bar: -0.1 at 1 s or less, 0 at 3 s, and +0.35 at 10 s or
             // more, so longer holds favour passing.
             value += (Mathf.Clamp(BallTimeElapsed(), 1f, 10f) - 3f) / 20f;
-            value += player.GetSafeScore() / NormalDist;
+            value += player.GetSafeScore() / normalDist;
             if (value > threshold && value > maxValue) {
                 maxValue = value;
                 target = player;
