@@ -26,9 +26,9 @@ public class CPlayerMesh : MonoBehaviour {
 
 	/// <summary>
 	/// Costumes come from the user's equipped items when a user is given, otherwise from the
-	/// character defaults; c is only read when user is null.
+	/// character defaults; character is only read when user is null.
 	/// </summary>
-	public void LoadCharacter3(string code, CCharacter c, CUserCharacter user, bool isHuman, CPlayerRole role = CPlayerRole.attacker) {
+	public void LoadCharacter3(string code, CCharacter character, CUserCharacter user, bool isHuman, CPlayerRole role = CPlayerRole.attacker) {
 		CCostume head, body;
 		CCostume glove = null;
 		CCostume foot;
@@ -46,21 +46,21 @@ public class CPlayerMesh : MonoBehaviour {
 			foot = CPlayerSetting.FindCostume(user.Foot);
 		}
 		else {
-			head = CPlayerSetting.FindCostume(c.head);
-			body = CPlayerSetting.FindCostume(c.body);
+			head = CPlayerSetting.FindCostume(character.head);
+			body = CPlayerSetting.FindCostume(character.body);
 
 			if(role == CPlayerRole.attacker) {
-				glove = CPlayerSetting.FindCostume(c.glove);
+				glove = CPlayerSetting.FindCostume(character.glove);
 			}
 
-			foot = CPlayerSetting.FindCostume(c.foot);
+			foot = CPlayerSetting.FindCostume(character.foot);
 		}
 
 		// Non-human players replace head and body with the costume found by code and rarity level
 		// 2, or 1 when the user's item is level 2.
 		if(isHuman == false) {
 			int rareLv = 2;
-			string row = string.Empty;
+			string costumeId = string.Empty;
 
 			if(user != null) {
 				if(head.level == 2) {
@@ -68,8 +68,8 @@ public class CPlayerMesh : MonoBehaviour {
 				}
 			}
 
-			row = CMonoSingleton<CPlayerSetting>.Instance.FindCostumeId(CostumeType.HEAD_ITEM, code, rareLv);
-			head = CPlayerSetting.FindCostume(row);
+			costumeId = CMonoSingleton<CPlayerSetting>.Instance.FindCostumeId(CostumeType.HEAD_ITEM, code, rareLv);
+			head = CPlayerSetting.FindCostume(costumeId);
 			
 			rareLv = 2;
 			if(user != null) {
@@ -78,8 +78,8 @@ public class CPlayerMesh : MonoBehaviour {
 				}
 			}
 
-			row = CMonoSingleton<CPlayerSetting>.Instance.FindCostumeId(CostumeType.BODY_ITEM, code, rareLv);
-			body = CPlayerSetting.FindCostume(row);
+			costumeId = CMonoSingleton<CPlayerSetting>.Instance.FindCostumeId(CostumeType.BODY_ITEM, code, rareLv);
+			body = CPlayerSetting.FindCostume(costumeId);
 
 		}
 
@@ -116,7 +116,7 @@ public class CPlayerMesh : MonoBehaviour {
 			return false;
 		}
 
-		bool bRet = false;
+		bool changed = false;
 
 		Transform part = null;
 
@@ -130,8 +130,8 @@ public class CPlayerMesh : MonoBehaviour {
             case PlayerPart.RIGHT_SHOE_PART:    part = body.RightShoe;          break;			
 		}
 
-		bRet = body.ChangePart(part, partType, partName, texture);
-		return bRet;
+		changed = body.ChangePart(part, partType, partName, texture);
+		return changed;
 	}
 
 	/// <summary>

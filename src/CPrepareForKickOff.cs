@@ -76,8 +76,8 @@ public class CPrepareForKickOff : CTeamState
                     player.SetStat(stat);
                 }
                 CSceneSingleton<CSoccerPitch>.Instance.GameUI.UpdateNation();
-                CFieldPlayer p = CSceneSingleton<CSoccerPitch>.Instance._team[1].Players[1] as CFieldPlayer;
-                p.BuildWeapon();
+                CFieldPlayer fieldPlayer = CSceneSingleton<CSoccerPitch>.Instance._team[1].Players[1] as CFieldPlayer;
+                fieldPlayer.BuildWeapon();
             }
         }
 

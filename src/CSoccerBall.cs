@@ -39,11 +39,11 @@ public class CSoccerBall : CSceneSingleton<CSoccerBall> {
 		_fieldSize.x = CSoccerPitch.FieldWidth * 0.5f;
 		_fieldSize.z = CSoccerPitch.FieldHeight * 0.5f;
 
-		_bonud = collider.bounds;
+		_bounds = collider.bounds;
 	}
 	
 	private Vector3 _fieldSize;
-	private Bounds _bonud;
+	private Bounds _bounds;
 
 	private void Update() {
 		if(CSceneSingleton<CSoccerPitch>.Instance.BallPlayer != null) {
@@ -69,12 +69,12 @@ public class CSoccerBall : CSceneSingleton<CSoccerBall> {
 			if(IsInvoking("resetPosition") == false) {
 				int i = 0;
 
-				_bonud = collider.bounds;
+				_bounds = collider.bounds;
 
 				for(; i < 2; i++) {
 					BoxCollider boxCollider = GoalBoxCollider[i];
 
-					if(boxCollider.bounds.Intersects(_bonud)) {
+					if(boxCollider.bounds.Intersects(_bounds)) {
 						break;
 					}
 				}

@@ -98,8 +98,8 @@ public class CSoccerParam : CSingleton<CSoccerParam> {
 	/// <summary>
 	/// Returns twice the square, the squared length of a (v, 0, v) vector; v = 3 gives 18.
 	/// </summary>
-	public float Sqrt(float value1)	{
-		return value1 * value1 + value1 * value1;
+	public float Sqrt(float value)	{
+		return value * value + value * value;
 	}
 
 	/// <summary>

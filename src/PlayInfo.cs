@@ -120,9 +120,9 @@ public class CCharacterPlayInfo
 	public CPlayInfo GetArcadePlay( int league, int stage )
 	{
 		CPlayInfo info = ArcadePlays.Find(
-			delegate(CPlayInfo obj)
+			delegate(CPlayInfo play)
 		{
-			if( (obj.League == league) && (obj.Stage == stage) )
+			if( (play.League == league) && (play.Stage == stage) )
 				return true;
 			return false;
 		}

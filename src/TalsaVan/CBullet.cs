@@ -133,10 +133,10 @@ namespace TalsaVan
         {
             // Collapses each line to a point so no stray segment shows before the first
             // FixedUpdate.
-            foreach (LineRenderer l in Lines)
+            foreach (LineRenderer line in Lines)
             {
-                l.SetPosition(0, _transform.position);
-                l.SetPosition(1, _transform.position);
+                line.SetPosition(0, _transform.position);
+                line.SetPosition(1, _transform.position);
             }
 
             if (FxDestoryPrefab != null)
@@ -205,23 +205,23 @@ namespace TalsaVan
                 _mesh.transform.position = (p1 + p2) * 0.5f; 
                 Vector3 d = p2 - p1;
 
-                Vector3 s = _mesh.transform.localScale;
+                Vector3 scale = _mesh.transform.localScale;
                 // The mesh sits halfway between the two points. The z scale is twice their
                 // distance, e.g. 3 units apart gives z = 6.
-                s.z = d.magnitude * 2;
+                scale.z = d.magnitude * 2;
 
-                _mesh.transform.localScale = s;
+                _mesh.transform.localScale = scale;
             }
 
-            foreach (LineRenderer l in Lines)
+            foreach (LineRenderer line in Lines)
             {
                 // Requires StunAttacker whenever Lines is non-empty.
                 Vector3 p1 = StunAttacker.BulletPosition.position;
                 Vector3 p2 = _transform.position;
                 p2.y = p1.y;
 
-                l.SetPosition(0, p1);
-                l.SetPosition(1, p2);
+                line.SetPosition(0, p1);
+                line.SetPosition(1, p2);
             }
         }
 
@@ -332,12 +332,12 @@ namespace TalsaVan
 
                 if (StunRange > 0)
                 {
-                    Transform trans = fxDestroy.transform.FindChild("StunRange");
-                    if (trans != null)
+                    Transform stunRangeFx = fxDestroy.transform.FindChild("StunRange");
+                    if (stunRangeFx != null)
                     {
                         // StunRange is a radius, so the particle size is the diameter, e.g. range
                         // 3 gives size 6.
-                        trans.GetComponent<ParticleSystem>().startSize = StunRange * 2;
+                        stunRangeFx.GetComponent<ParticleSystem>().startSize = StunRange * 2;
                     }
                 }
 
@@ -410,19 +410,19 @@ namespace TalsaVan
                         stop();
                         break;
                     case TriggerTypeEnum.Bounce:
-                        Vector3 v = _rigidbody.velocity;
+                        Vector3 velocity = _rigidbody.velocity;
                         // Treats the trigger as a wall lying along its longer axis. Wider in x
                         // reflects z, otherwise x is reflected.
                         if (other.transform.localScale.x >
                             other.transform.localScale.z)
                         {
-                            v.z = -v.z;
+                            velocity.z = -velocity.z;
                         }
                         else
                         {
-                            v.x = -v.x;
+                            velocity.x = -velocity.x;
                         }
-                        _rigidbody.velocity = v;
+                        _rigidbody.velocity = velocity;
                         break;
                     case TriggerTypeEnum.Stop:
                         if (IsPlayerStop || LayerMask.LayerToName(other.gameObject.layer) != "Kicker")
