@@ -39,10 +39,10 @@ public class CBody : MonoBehaviour
 		{
 			Destroy(_parts[(int)part]);
 		}
-		GameObject obj = new GameObject(part + " " + texture);
-		obj.transform.parent = bone;
-		obj.transform.localPosition = Vector3.zero;
-		_parts[(int)part] = obj;
+		GameObject partObject = new GameObject(part + " " + texture);
+		partObject.transform.parent = bone;
+		partObject.transform.localPosition = Vector3.zero;
+		_parts[(int)part] = partObject;
 	}
 
 	/// <summary>

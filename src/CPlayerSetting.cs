@@ -62,10 +62,10 @@ public class CPlayerSetting : CMonoSingleton<CPlayerSetting>
 		{
 			if (_data == null)
 			{
-				TextAsset text = Resources.Load("GameData") as TextAsset;
+				TextAsset asset = Resources.Load("GameData") as TextAsset;
 				JsonSerializerOptions options = new JsonSerializerOptions { IncludeFields = true, PropertyNameCaseInsensitive = true };
 				options.Converters.Add(new JsonStringEnumConverter());
-				_data = JsonSerializer.Deserialize<CGameData>(text.text, options);
+				_data = JsonSerializer.Deserialize<CGameData>(asset.text, options);
 			}
 			return _data;
 		}
