@@ -16,13 +16,13 @@ public class CArcadeScoreInfo
 
 	}
 
-	public CArcadeScoreInfo(string nation1, int league1, int stageNo1, int score1, int score2, int star1)
+	public CArcadeScoreInfo(string nation, int league, int stageNo, int scoreA, int scoreB, int star)
 	{
-		nation = nation1;
-		league = league1;
-		stageNo = stageNo1;
-		scoreA = score1;
-		scoreB = score2;
-		star = star1;
+		this.nation = nation;
+		this.league = league;
+		this.stageNo = stageNo;
+		this.scoreA = scoreA;
+		this.scoreB = scoreB;
+		this.star = star;
 	}
 }

@@ -373,7 +373,7 @@ public class CPlayerBase : CPlayerMesh
 
         CUserCharacter userChar = CPlayerSetting.FindUserCharacter(Nation);
 
-        LoadCharacter3(Nation, _character, userChar, Team.Index == 0, Role);
+        LoadCharacter(Nation, _character, userChar, Team.Index == 0, Role);
 
         Vector3 tempScale = _character.scale * Vector3.one;
         // Height grows at a fifth of the width scale. Scale 1.5 gives a y of 1.1.

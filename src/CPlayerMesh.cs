@@ -28,7 +28,7 @@ public class CPlayerMesh : MonoBehaviour {
 	/// Costumes come from the user's equipped items when a user is given, otherwise from the
 	/// character defaults; character is only read when user is null.
 	/// </summary>
-	public void LoadCharacter3(string code, CCharacter character, CUserCharacter user, bool isHuman, CPlayerRole role = CPlayerRole.attacker) {
+	public void LoadCharacter(string code, CCharacter character, CUserCharacter user, bool isHuman, CPlayerRole role = CPlayerRole.attacker) {
 		CCostume head, body;
 		CCostume glove = null;
 		CCostume foot;
