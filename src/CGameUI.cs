@@ -265,8 +265,8 @@ public class CGameUI : MonoBehaviour
 				CSceneSingleton<CSoccerPitch>.Instance.BallPlayer = null;
 				for (int i = 0; i < 2; i++)
 				{
-					// Each team is sent message id 3 through its own handler.
-					CSceneSingleton<CDispatcher>.Instance.Dispatch(base.gameObject, CSceneSingleton<CSoccerPitch>.Instance._team[i].gameObject, 3, 0f, CSceneSingleton<CSoccerPitch>.Instance._team[i].MessageHandler, null, null);
+					// Each team is sent the game over message through its own handler.
+					CSceneSingleton<CDispatcher>.Instance.Dispatch(base.gameObject, CSceneSingleton<CSoccerPitch>.Instance._team[i].gameObject, (int)STATE_EVENT_MSG_TYPE.EVENT_MSG_GAME_OVER, 0f, CSceneSingleton<CSoccerPitch>.Instance._team[i].MessageHandler, null, null);
 				}
 				ShowTimeOver();
 				CSceneSingleton<CSoccerPitch>.Instance.GameState = CGameState.GAME_END;

@@ -1,5 +1,5 @@
 /// <summary>
-/// Telegram ids; CGameUI sends the game over message as the number 3.
+/// Telegram ids, sent as CTelegram.Msg.
 /// </summary>
 public enum STATE_EVENT_MSG_TYPE
 {
